@@ -1,0 +1,100 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RateUsScript : MonoBehaviour
+{
+		public static RateUsScript instance;
+		public bool IsShowingRateUs = false;
+		public bool isGame = false;
+
+		public GameObject Offer;
+		bool offerIsShowen;
+
+		public GameObject MapRateUsButton;
+
+	void Awake()
+	{
+			instance = this;
+			// Game-scene instance skips counting and the show check.
+			if (isGame)
+					return;
+
+			IsShowingRateUs = false;
+
+			// Visit counter is bumped before any early exit, so hidden visits still count toward
+			// the next fifth.
+			int msc = PlayerPrefs.GetInt ("msc") + 1;
+			PlayerPrefs.SetInt ("msc", msc);
+
+			if (MapRateUsButton != null) {
+					MapRateUsButton.SetActive (PlayerPrefs.GetInt ("lstgmwn") == 1);
+			}
+
+			// Shows only on every fifth visit (5, 10, 15...), only if the last game was won and
+			// the player has not rated yet; otherwise the panel hides itself at once.
+			if (msc < 5 || msc % 5 != 0 || PlayerPrefs.GetInt ("urgm") == 1 || PlayerPrefs.GetInt ("lstgmwn") == 0) {
+					gameObject.SetActive (false);
+					return;
+			}
+
+			IsShowingRateUs = true;
+	}
+
+	void OnEnable(){
+			offerIsShowen = false;
+
+			if (Offer != null)
+			{
+				Offer.SetActive(CrossPromotion.instance.RwrdRatingEnabled);
+				offerIsShowen = CrossPromotion.instance.RwrdRatingEnabled;
+			}
+	}
+
+	// Use this for initialization
+	void Start ()
+	{
+			if (!IsShowingRateUs)
+					return;
+
+			MenuPanel mp = GetComponent<MenuPanel>();
+		
+			mp.Show ();
+		
+	}
+	
+	public void RateUsOnClick ()
+	{
+			PlayerPrefs.SetInt ("urgm", 1);
+
+			Debug.Log("STOREIDA: " + ProjectSelector.BundleId());
+			
+			Application.OpenURL ("https://play.google.com/store/apps/details?id=" + ProjectSelector.BundleId());
+		
+			// The 50-currency bonus is granted at most once: the flag and RwrdRatingEnabled are
+			// cleared before adding currency.
+			if (offerIsShowen)
+			{
+				offerIsShowen = false;
+				CrossPromotion.instance.RwrdRatingEnabled = false;
+					
+				int cur = PlayerPrefs.GetInt ("cur");
+				cur += 50;
+				PlayerPrefs.SetInt ("cur", cur);
+					
+				if (PanelController.instance.GameCurrencyPanel != null)
+				{
+					PanelController.instance.GameCurrencyPanel.UpdateAmount();
+				}
+					
+				if (Common.instance != null)
+				{
+					Common.instance.RefreshCurrency();
+				}
+					
+				if (Offer != null)
+				{
+					Offer.SetActive(CrossPromotion.instance.RwrdRatingEnabled);
+				}
+			}
+	}
+}
