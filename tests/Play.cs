@@ -31,6 +31,10 @@ static class Play
         BubbleShooter.GameHandler.CurrentJsonObject = null;
         BubbleShooter.GameHandler.BotTest = false;
         BlockBlast.Builder.LevelBuilderInput.Clicked = false;
+        IAPMobile.instance = new IAPMobile();
+        CrossPromotion.instance = new CrossPromotion();
+        WebLevelsRequest.instance = new WebLevelsRequest();
+        OverRideEvents.instance = null;
         string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"), "Assets");
         CopyDir(Path.Combine(RepoRoot(), "Assets"), data);
         Application.dataPath = data;

@@ -1,0 +1,222 @@
+using System;
+using System.IO;
+using BubbleShooter;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class SharedTests
+{
+	static int Coins => PlayerPrefs.GetInt(Keys.Currency);
+
+	static string Log(Action action)
+	{
+		TextWriter old = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(log);
+		try { action(); } finally { Console.SetOut(old); }
+		return log.ToString();
+	}
+
+	static void Visit(string scene)
+	{
+		SceneManager.LoadScene(scene);
+		Play.Frames(30);
+	}
+
+	[Fact]
+	public void Map_RateUsOnEveryFifthVisitAfterAWin_RatingPaysOnce()
+	{
+		Play.Load("Map");
+		Play.Frames(30);
+		Assert.False(RateUsScript.instance.gameObject.activeSelf);
+		PlayerPrefs.SetInt(Keys.MainScreenCount, 4);
+		Visit("Map");
+		// Fifth visit, but the last game was lost.
+		Assert.False(RateUsScript.instance.gameObject.activeSelf);
+		Assert.False(RateUsScript.instance.MapRateUsButton.activeSelf);
+
+		PlayerPrefs.SetInt(Keys.LastGameWon, 1);
+		PlayerPrefs.SetInt(Keys.MainScreenCount, 3);
+		Visit("Map");
+		Assert.False(RateUsScript.instance.gameObject.activeSelf);
+		Assert.True(RateUsScript.instance.MapRateUsButton.activeSelf);
+		Visit("Map");
+		Assert.True(RateUsScript.instance.GetComponent<MenuPanel>().IsIn);
+		Assert.True(RateUsScript.instance.Offer.activeSelf);
+
+		string log = Log(() => Play.Click("Rate"));
+		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=" + ProjectSelector.BundleId(), log);
+		Assert.Equal(1, PlayerPrefs.GetInt(Keys.UserRated));
+		Assert.Equal(50, Coins);
+		Assert.Equal("50", Common.instance.CurrencyText.text);
+		Assert.False(RateUsScript.instance.Offer.activeSelf);
+		Play.Click("Rate");
+		Assert.Equal(50, Coins);
+
+		for (int i = 0; i < 5; i++)
+			Visit("Map");
+		Assert.False(RateUsScript.instance.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void Map_Shop_BuysOnlyWhenPaid_SpecialOfferGives50()
+	{
+		Play.Load("Map");
+		Play.Frames(2);
+		var shop = IAPPanel.instance;
+		Assert.False(shop.gameObject.activeSelf);
+		Assert.Equal("0.99", shop.PricesTexts[0].text);
+		Assert.Equal("4000 Coins", shop.DescriptionsTexts[5].text);
+		// The rate button is hidden (no win yet), so the offer sits at its height.
+		Assert.Equal(RateUsScript.instance.MapRateUsButton.transform.position.y, shop.SpecialOffer.transform.position.y, 3);
+
+		Play.Click("Shop");
+		Play.Frames(30);
+		Play.Click("Item2");
+		Assert.Equal(0, Coins);
+		IAPMobile.instance.Approve = true;
+		Play.Click("Item2");
+		Assert.Equal(120, Coins);
+		Assert.Equal("120", Common.instance.CurrencyText.text);
+		Assert.True(shop.IsIn);
+
+		Play.Click("SpecialOffer");
+		Assert.Equal(170, Coins);
+		Assert.False(shop.SpecialOffer.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt(Keys.SpecialOfferActive));
+	}
+
+	[Fact]
+	public void CoinCounter_PopsInWithSavedCoins_NewerCallWins()
+	{
+		Play.Load("BlockBlastGame");
+		Play.Frames(2);
+		var coins = PanelController.instance.GameCurrencyPanel;
+		PlayerPrefs.SetInt(Keys.Currency, 7);
+		coins.Show();
+		Play.Frames(30);
+		Assert.True(coins.gameObject.activeSelf);
+		Assert.Equal("7", coins.CurrencyText.text);
+		Assert.Equal(Vector3.one, coins.transform.localScale);
+
+		coins.Hide();
+		Play.Frames(5);
+		coins.Show();
+		Play.Frames(30);
+		Assert.True(coins.gameObject.activeSelf);
+		Assert.Equal(Vector3.one, coins.transform.localScale);
+
+		coins.Show();
+		coins.Hide();
+		Play.Frames(30);
+		Assert.False(coins.gameObject.activeSelf);
+	}
+
+	[Theory]
+	[InlineData("BlockBlastGame")]
+	[InlineData("GameBbl")]
+	public void GameScene_InitUIPanels_EveryPanelReady_ShopHidden(string scene)
+	{
+		Play.Load(scene);
+		Play.Frames(2);
+		Assert.True(CrossPromotionAd.instance != null);
+		Assert.True(IAPPanel.instance != null);
+		Assert.True(NoMovesPanel.instance != null);
+		Assert.True(GameOverPanel.instnace != null);
+		Assert.True(BuyBoostPanel.instance != null);
+		Assert.False(IAPPanel.instance.gameObject.activeSelf);
+		Assert.Equal("0.99", IAPPanel.instance.PricesTexts[0].text);
+		Assert.False(NoMovesPanel.instance.gameObject.activeSelf);
+		Assert.False(GameOverPanel.instnace.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void NoMoves_TooFewCoinsOpensShop_ShopReturns_BuyingTakesCoins()
+	{
+		Play.Load("BlockBlastGame");
+		Play.Frames(2);
+		NoMovesPanel.instance.Show();
+		Play.Frames(30);
+		Assert.True(PanelController.instance.GameCurrencyPanel.gameObject.activeSelf);
+
+		Play.Click("BuyMoves");
+		Play.Frames(30);
+		Assert.False(NoMovesPanel.instance.gameObject.activeSelf);
+		Assert.True(IAPPanel.instance.IsIn);
+
+		IAPMobile.instance.Approve = true;
+		Play.Click("Item1");
+		Play.Frames(30);
+		Assert.False(IAPPanel.instance.gameObject.activeSelf);
+		Assert.True(NoMovesPanel.instance.IsIn);
+		Assert.Equal("20", PanelController.instance.GameCurrencyPanel.CurrencyText.text);
+
+		int moves = BlockBlast.GameHandler.instance.MaxMoves;
+		Play.Click("BuyMoves");
+		Play.Frames(30);
+		Assert.Equal(11, Coins);
+		Assert.Equal(moves + 5, BlockBlast.GameHandler.instance.MaxMoves);
+		Assert.False(NoMovesPanel.instance.gameObject.activeSelf);
+		Assert.False(PanelController.instance.GameCurrencyPanel.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void NoMoves_Close_LosesTheLevel()
+	{
+		Play.Load("BlockBlastGame");
+		Play.Frames(2);
+		NoMovesPanel.instance.Show();
+		Play.Frames(30);
+		Play.Click("Close");
+		Play.Frames(60);
+		Assert.True(GameOverPanel.instnace.IsIn);
+		Assert.Equal("Game Lost", GameOverPanel.instnace.WinLoseText.text);
+	}
+
+	[Fact]
+	public void BuyBoost_TakesPriceAndAddsBoost_TooFewCoinsOpensShop()
+	{
+		Play.Load("BlockBlastGame");
+		Play.Frames(2);
+		PlayerPrefs.SetInt("Hammer", 0);
+		BlockBlast.BoostsHandler.instance.InitBoostsUI();
+		BlockBlast.BoostsHandler.instance.BoostsButtons[1].onClick.Invoke();
+		Play.Frames(30);
+		Assert.True(BuyBoostPanel.instance.IsIn);
+
+		Play.Click("Buy");
+		Play.Frames(30);
+		Assert.True(IAPPanel.instance.IsIn);
+		Assert.Equal(BuyBoostPanel.instance, IAPPanel.instance.ShowAfterClose);
+		Play.Click("Close");
+		Play.Frames(30);
+		Assert.True(BuyBoostPanel.instance.IsIn);
+
+		PlayerPrefs.SetInt(Keys.Currency, 10);
+		Play.Click("Buy");
+		Play.Frames(30);
+		Assert.Equal(1, Coins);
+		Assert.Equal(3, PlayerPrefs.GetInt("Hammer"));
+		Assert.False(BuyBoostPanel.instance.gameObject.activeSelf);
+		Assert.False(PanelController.instance.GameCurrencyPanel.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void BuyBoost_BubbleBoost_AddsThreeAndShowsCount()
+	{
+		Play.Load("GameBbl");
+		Play.Frames(120);
+		Play.Click("BoostBomb");
+		Play.Frames(30);
+		Assert.True(BuyBoostPanel.instance.IsIn);
+		Assert.Equal("Bomb", BuyBoostPanel.instance.NameText.text);
+		Assert.Equal("3", BuyBoostPanel.instance.PriceText.text);
+
+		PlayerPrefs.SetInt(Keys.Currency, 3);
+		Play.Click("Buy");
+		Assert.Equal(0, Coins);
+		Assert.Equal(3, PlayerPrefs.GetInt("Bomb"));
+		Assert.Equal("3", GameObject.Find("BoostBomb").GetComponent<BoostGui>().CountText.text);
+	}
+}
