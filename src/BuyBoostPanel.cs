@@ -47,25 +47,13 @@ public class BuyBoostPanel : MenuPanel
 		PanelController.instance.GameCurrencyPanel.Show();
 	}
 
-	/// <summary>
-	/// Takes the price from the saved coins and runs the purchase; with too few coins the shop
-	/// opens instead and comes back here when it closes.
-	/// </summary>
 	public void OnClickBuy()
 	{
 		if (IsMoving)
 			return;
 		Audio.instance.playSound("Click");
-		int currency = PlayerPrefs.GetInt(Keys.Currency);
-		if (currency < price)
-		{
-			Hide();
-			IAPPanel.instance.ShowAfterClose = this;
-			IAPPanel.instance.Show();
+		if (!Pay(price))
 			return;
-		}
-		PlayerPrefs.SetInt(Keys.Currency, currency - price);
-		PanelController.instance.GameCurrencyPanel.UpdateAmount();
 		onPurchased();
 		Hide();
 		PanelController.instance.GameCurrencyPanel.Hide();

@@ -57,6 +57,25 @@ public class MenuPanel : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Takes the price from the saved coins; with too few coins the shop opens instead and comes
+	/// back to this panel when it closes.
+	/// </summary>
+	protected bool Pay(int price)
+	{
+		int currency = PlayerPrefs.GetInt(Keys.Currency);
+		if (currency < price)
+		{
+			Hide();
+			IAPPanel.instance.ShowAfterClose = this;
+			IAPPanel.instance.Show();
+			return false;
+		}
+		PlayerPrefs.SetInt(Keys.Currency, currency - price);
+		PanelController.instance.GameCurrencyPanel.UpdateAmount();
+		return true;
+	}
+
+	/// <summary>
 	/// Grows from zero to 110% over 0.3s, then settles to full size over 0.1s.
 	/// </summary>
 	IEnumerator ShowC()

@@ -27,25 +27,13 @@ public class NoMovesPanel : MenuPanel
 		PanelController.instance.GameCurrencyPanel.Show();
 	}
 
-	/// <summary>
-	/// Takes the price and gives the moves; with too few coins the shop opens instead and comes
-	/// back here when it closes.
-	/// </summary>
 	public void OnClickBuyMoves()
 	{
 		if (IsMoving)
 			return;
 		Audio.instance.playSound("Click");
-		int currency = PlayerPrefs.GetInt(Keys.Currency);
-		if (currency < Price)
-		{
-			Hide();
-			IAPPanel.instance.ShowAfterClose = this;
-			IAPPanel.instance.Show();
+		if (!Pay(Price))
 			return;
-		}
-		PlayerPrefs.SetInt(Keys.Currency, currency - Price);
-		PanelController.instance.GameCurrencyPanel.UpdateAmount();
 		Hide();
 		PanelController.instance.GameCurrencyPanel.Hide();
 		OverRideEvents.instance.OnMoreMoves(MovesAmount);
