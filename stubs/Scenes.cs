@@ -212,7 +212,7 @@ public static class Scenes
 
 		Btn("Menu", canvas, () => PanelController.instance.OnClickMenu()).transform.localPosition = new Vector3(-300, 580, 0);
 
-		GameObject curve = Obj("CurveLerp", null, false);
+		GameObject curve = Obj("CurveLerp", Obj("Effects", null).transform, false);
 		curve.AddComponent<SpriteRenderer>().sprite = Art(Color.white);
 		curve.AddComponent<CurveLerp>();
 

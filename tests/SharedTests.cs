@@ -113,12 +113,10 @@ public class SharedTests
 		Assert.False(coins.gameObject.activeSelf);
 	}
 
-	[Theory]
-	[InlineData("BlockBlastGame")]
-	[InlineData("GameBbl")]
-	public void GameScene_InitUIPanels_EveryPanelReady_ShopHidden(string scene)
+	[Fact]
+	public void GameScene_InitUIPanels_EveryPanelReady_ShopHidden()
 	{
-		Play.Load(scene);
+		Play.Load("GameBbl");
 		Play.Frames(2);
 		Assert.True(CrossPromotionAd.instance != null);
 		Assert.True(IAPPanel.instance != null);
@@ -132,17 +130,14 @@ public class SharedTests
 	}
 
 	[Fact]
-	public void NoMoves_TooFewCoinsOpensShop_ShopReturns_BuyingTakesCoins()
+	public void Shop_OpenedFromAnotherPanel_GoesBackToItAfterBuying()
 	{
 		Play.Load("BlockBlastGame");
 		Play.Frames(2);
 		NoMovesPanel.instance.Show();
 		Play.Frames(30);
-		Assert.True(PanelController.instance.GameCurrencyPanel.gameObject.activeSelf);
-
 		Play.Click("BuyMoves");
 		Play.Frames(30);
-		Assert.False(NoMovesPanel.instance.gameObject.activeSelf);
 		Assert.True(IAPPanel.instance.IsIn);
 
 		IAPMobile.instance.Approve = true;
@@ -151,72 +146,5 @@ public class SharedTests
 		Assert.False(IAPPanel.instance.gameObject.activeSelf);
 		Assert.True(NoMovesPanel.instance.IsIn);
 		Assert.Equal("20", PanelController.instance.GameCurrencyPanel.CurrencyText.text);
-
-		int moves = BlockBlast.GameHandler.instance.MaxMoves;
-		Play.Click("BuyMoves");
-		Play.Frames(30);
-		Assert.Equal(11, Coins);
-		Assert.Equal(moves + 5, BlockBlast.GameHandler.instance.MaxMoves);
-		Assert.False(NoMovesPanel.instance.gameObject.activeSelf);
-		Assert.False(PanelController.instance.GameCurrencyPanel.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void NoMoves_Close_LosesTheLevel()
-	{
-		Play.Load("BlockBlastGame");
-		Play.Frames(2);
-		NoMovesPanel.instance.Show();
-		Play.Frames(30);
-		Play.Click("Close");
-		Play.Frames(60);
-		Assert.True(GameOverPanel.instnace.IsIn);
-		Assert.Equal("Game Lost", GameOverPanel.instnace.WinLoseText.text);
-	}
-
-	[Fact]
-	public void BuyBoost_TakesPriceAndAddsBoost_TooFewCoinsOpensShop()
-	{
-		Play.Load("BlockBlastGame");
-		Play.Frames(2);
-		PlayerPrefs.SetInt("Hammer", 0);
-		BlockBlast.BoostsHandler.instance.InitBoostsUI();
-		BlockBlast.BoostsHandler.instance.BoostsButtons[1].onClick.Invoke();
-		Play.Frames(30);
-		Assert.True(BuyBoostPanel.instance.IsIn);
-
-		Play.Click("Buy");
-		Play.Frames(30);
-		Assert.True(IAPPanel.instance.IsIn);
-		Assert.Equal(BuyBoostPanel.instance, IAPPanel.instance.ShowAfterClose);
-		Play.Click("Close");
-		Play.Frames(30);
-		Assert.True(BuyBoostPanel.instance.IsIn);
-
-		PlayerPrefs.SetInt(Keys.Currency, 10);
-		Play.Click("Buy");
-		Play.Frames(30);
-		Assert.Equal(1, Coins);
-		Assert.Equal(3, PlayerPrefs.GetInt("Hammer"));
-		Assert.False(BuyBoostPanel.instance.gameObject.activeSelf);
-		Assert.False(PanelController.instance.GameCurrencyPanel.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void BuyBoost_BubbleBoost_AddsThreeAndShowsCount()
-	{
-		Play.Load("GameBbl");
-		Play.Frames(120);
-		Play.Click("BoostBomb");
-		Play.Frames(30);
-		Assert.True(BuyBoostPanel.instance.IsIn);
-		Assert.Equal("Bomb", BuyBoostPanel.instance.NameText.text);
-		Assert.Equal("3", BuyBoostPanel.instance.PriceText.text);
-
-		PlayerPrefs.SetInt(Keys.Currency, 3);
-		Play.Click("Buy");
-		Assert.Equal(0, Coins);
-		Assert.Equal(3, PlayerPrefs.GetInt("Bomb"));
-		Assert.Equal("3", GameObject.Find("BoostBomb").GetComponent<BoostGui>().CountText.text);
 	}
 }

@@ -133,8 +133,7 @@ namespace BlockBlast
 	        bool haveKey = false;
 	        bool haveBox = false;
 	        bool haveIceBlock = false;
-	        // The loop stops at i >= 1, so the objective at index 0 is never considered here.
-	        for (int i = LevelObjectives.instance.AnalizedObjectives.Count -1; i >= 1; i--) {
+	        for (int i = LevelObjectives.instance.AnalizedObjectives.Count -1; i >= 0; i--) {
 	            var obj = LevelObjectives.instance.AnalizedObjectives[i];
 	            if (obj.IsCompleted()) {
 	                continue;
@@ -253,9 +252,7 @@ namespace BlockBlast
 	            randomPiece = (all[0].Count > 1) ? all[0] : all[r2];
 	        }
 	        else {
-	            // The index range is based on all.Count, not allHints.Count; with no boosts r2 is
-	            // 0, so allHints[0] is played.
-	            int r2 = UnityEngine.Random.Range(0, all.Count);
+	            int r2 = UnityEngine.Random.Range(0, allHints.Count);
 	            bool t = UnityEngine.Random.Range(0, 2) == 0;
 	            randomPiece = t ? allHints[0] : allHints[r2];
 	        }
