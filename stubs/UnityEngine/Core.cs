@@ -266,11 +266,10 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Pivot and anchors at the centre: anchoredPosition is the local position.</summary>
+	/// <summary>Pivot at the centre.</summary>
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta = new Vector2(100, 100);
-		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		public void GetWorldCorners(Vector3[] corners)
 		{
 			float w = sizeDelta.x / 2f, h = sizeDelta.y / 2f;
@@ -315,7 +314,6 @@ namespace UnityEngine
 			}
 			return Engine.StartCoroutine(this, routine);
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines()
 		{
 			if (routines == null) return;

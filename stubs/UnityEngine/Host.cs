@@ -123,8 +123,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) => Get((int)KeyCode.Mouse0 + button).down == Time.frameCount;
 		public static bool GetMouseButtonUp(int button) => Get((int)KeyCode.Mouse0 + button).up == Time.frameCount;
 		public static bool GetKey(KeyCode key) => Get((int)key).held;
-		public static bool GetKeyDown(KeyCode key) => Get((int)key).down == Time.frameCount;
-		public static bool GetKeyUp(KeyCode key) => Get((int)key).up == Time.frameCount;
 	}
 
 	/// <summary>The main camera: orthographic, at (0,0,-10), size 5 on a 720x1280 screen.</summary>
@@ -132,7 +130,6 @@ namespace UnityEngine
 	{
 		static Camera main_;
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		public static Camera main
 		{
 			get
@@ -153,11 +150,6 @@ namespace UnityEngine
 		{
 			Vector3 c = transform.position;
 			return new Vector3(c.x + (p.x - Screen.width / 2f) * UnitsPerPixel, c.y + (p.y - Screen.height / 2f) * UnitsPerPixel, c.z + p.z);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 c = transform.position;
-			return new Vector3((p.x - c.x) / UnitsPerPixel + Screen.width / 2f, (p.y - c.y) / UnitsPerPixel + Screen.height / 2f, p.z - c.z);
 		}
 	}
 

@@ -31,7 +31,6 @@ namespace UnityEngine
 		public static void InitState(int seed) => rng = new System.Random(seed);
 		public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-		public static float value => (float)rng.NextDouble();
 	}
 
 	public struct Vector2

@@ -16,8 +16,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) => listeners.Add(call);
-		public void RemoveListener(UnityAction call) => listeners.Remove(call);
-		public void RemoveAllListeners() => listeners.Clear();
 		public void Invoke()
 		{
 			foreach (UnityAction a in listeners.ToArray()) a();
@@ -80,15 +78,13 @@ namespace UnityEngine
 	}
 
 	public class Collider2D : Behaviour { }
-	public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
+	public class CircleCollider2D : Collider2D { }
 	public class Canvas : Behaviour { }
 
 	public class AudioClip : Object { }
 	/// <summary>No sound device: playing is silent.</summary>
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public void Play() { }
 		public void PlayOneShot(AudioClip clip) { }
 	}
 
