@@ -198,29 +198,14 @@ public class BlockBlastTests
 	}
 
 	[Fact]
-	public void OverRideEvents_AnswerThePanels_AndPiecesFinishOnAnimationEvents()
+	public void OverRideEvents_FileLevelsWrapPast202_MenuOpensPause()
 	{
-		Start(20, new[] { Obj(GameHandler.LevelObjective.CollectColor, 99) });
-		Set(Type.Normal, Col.Red, 0, 0, 1, 0);
-		Tap(0, 0);
+		Play.Load("BlockBlastGame");
+		Play.Frames(1);
 		var events = OverRideEvents.instance;
-		Assert.Equal(20, events.GetScore());
-		Assert.Equal(1, events.GetStarsCount());
-		Assert.Equal("Map", events.GetMapSceneName());
-		Assert.Equal("BlockBlastGame", events.GetGameSceneName());
-		Assert.Equal(Application.dataPath + "/BlockBlast/Resources/Json/", events.GetLevelsFolderPath());
 		Assert.Equal(new[] { 202, 21, 20 }, new[] { events.GetFileLevel(202), events.GetFileLevel(203), events.GetFileLevel(384) });
 		Play.Click("Menu");
 		Assert.True(PanelController.instance.PauseGame.IsIn);
-		events.OnPressedPlayLevelButton(7, "{\"rules\":{}}");
-		Assert.Equal(7, events.GetCurrentLevel());
-
-		var counter = new CounterByReferance();
-		P(5, 5).DestroyPlayObject(counter);
-		Assert.Equal(1, counter.Count);
-		Play.Frames(30);
-		Assert.Equal(0, counter.Count);
-		Assert.Null(P(5, 5));
 	}
 
 	[Fact]

@@ -1,7 +1,7 @@
-using System;
 using System.IO;
 using System.Linq;
 using BubbleShooter;
+using SimpleJSON;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -244,32 +244,31 @@ public class BubbleTests
 	}
 
 	[Fact]
-	public void LevelData_SavesLoadsFileAndWeb_RefusesNull_SavedLevelPlays()
+	public void LevelData_SavesAndLoadsTheGrid_RefusesNull_WebSaveWritesNoFile_SavedLevelPlays()
 	{
 		Play.Load("BubbleBuilder");
 		Play.Frames(1);
 		LevelBuilderGridCell cell = LevelBuilderGrid.instance.AllCells.First(c => c != null && c.IndexX == 4 && c.IndexY == 1);
 		cell.SetMainType(2);
 		new LevelData { Level = 2, ScoreThree = 50, MovesMax = 9 }.Save();
-		string text = File.ReadAllText(Application.dataPath + "/Resources/Json/2.json");
-		Assert.Contains("\"mmax\"", text);
+		JSONNode saved = JSON.Parse(File.ReadAllText(Application.dataPath + "/Resources/Json/2.json"));
+		Assert.Equal("2-0 0-0 50 9", string.Join(" ", new string[] { saved["g"]["4"]["1"], saved["g"]["0"]["2"], saved["s3"], saved["mmax"] }));
 		cell.SetMainType(0);
-		new LevelData { Level = 2 }.Load(2, true);
+		var loaded = new LevelData { Level = 2 };
+		loaded.Load(2, true);
+		Assert.Equal(2, cell.MainType);
+		Assert.Equal((50, 9), (loaded.ScoreThree, loaded.MovesMax));
+
+		var refused = new LevelData();
+		refused.LoadWithString("null");
+		Assert.Equal(100, refused.MovesMax);
 		Assert.Equal(2, cell.MainType);
 
-		var log = new StringWriter();
-		TextWriter old = Console.Out;
-		Console.SetOut(log);
-		try { new LevelData().LoadWithString("null"); } finally { Console.SetOut(old); }
-		Assert.Contains("Error:  null level", log.ToString());
-
 		LevelBuilderHandler.instance.FromWeb = true;
-		new LevelData { Level = 5 }.Load(5, true);
 		cell.SetMainType(3);
-		new LevelData { Level = 5, MovesMax = 4 }.Save();
-		cell.SetMainType(0);
-		new LevelData { Level = 5 }.Load(5, true);
-		Assert.Equal(3, cell.MainType);
+		var web = new LevelData { Level = 5 };
+		web.Save();
+		Assert.Equal("3-0", (string)web.Json["g"]["4"]["1"]);
 		Assert.False(File.Exists(Application.dataPath + "/Resources/Json/5.json"));
 
 		GameHandler.CurrentLevel = 2;

@@ -314,11 +314,11 @@ public class BuilderTests
 	}
 
 	[Fact]
-	public void CurveLerpFliesOnAnArcAndIconsRunFrom1To10()
+	public void CurveLerpFliesOnAnArcToItsTarget()
 	{
 		Play.Load("BlockBlastGame");
 		Play.Frames(2);
-		CurveLerp curve = GameObject.Find("Effects").GetComponentInChildren<CurveLerp>(true);
+		CurveLerp curve = GameObject.Find("Effects").transform.GetChild(0).GetComponent<CurveLerp>();
 		Vector3 target = new Vector3(1, -2, 0);
 		curve.Show(target);
 		Assert.Equal(Board.instance.GetWorldTileSize(), curve.GetComponent<SpriteRenderer>().bounds.size.x, 4);
@@ -327,7 +327,11 @@ public class BuilderTests
 		Play.Frames(32);
 		Assert.False(curve.gameObject.activeSelf);
 		Assert.True(Vector3.Distance(target, curve.transform.position) < 1e-4f);
+	}
 
+	[Fact]
+	public void IconsRunFrom1To10()
+	{
 		var icons = Enumerable.Range(0, 500).Select(_ => IconCreator.GetIcon()).Distinct().OrderBy(int.Parse);
 		Assert.Equal(Enumerable.Range(1, 10).Select(i => i.ToString()), icons);
 	}

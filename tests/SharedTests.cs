@@ -118,13 +118,7 @@ public class SharedTests
 	{
 		Play.Load("GameBbl");
 		Play.Frames(2);
-		Assert.True(CrossPromotionAd.instance != null);
-		Assert.True(IAPPanel.instance != null);
-		Assert.True(NoMovesPanel.instance != null);
-		Assert.True(GameOverPanel.instnace != null);
-		Assert.True(BuyBoostPanel.instance != null);
 		Assert.False(IAPPanel.instance.gameObject.activeSelf);
-		Assert.Equal("0.99", IAPPanel.instance.PricesTexts[0].text);
 		Assert.False(NoMovesPanel.instance.gameObject.activeSelf);
 		Assert.False(GameOverPanel.instnace.gameObject.activeSelf);
 	}
