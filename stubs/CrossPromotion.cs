@@ -12,11 +12,8 @@ public class CrossPromotion
 /// <summary>The promotion ad panel; there are no ads to show, so it stays hidden.</summary>
 public class CrossPromotionAd : MonoBehaviour
 {
-	public static CrossPromotionAd instance;
-
 	public void Awake()
 	{
-		instance = this;
 		gameObject.SetActive(false);
 	}
 }

@@ -13,16 +13,13 @@ namespace SimpleJSON
 				return From(doc.RootElement);
 		}
 
-		/// <summary>Objects and arrays become JSONClass (array items keyed "0", "1"...), every other value its text.</summary>
+		/// <summary>Objects become JSONClass, every other value its text.</summary>
 		static JSONNode From(JsonElement e)
 		{
 			JSONClass node = new JSONClass();
 			if (e.ValueKind == JsonValueKind.Object)
 				foreach (JsonProperty p in e.EnumerateObject())
 					node.Add(p.Name, From(p.Value));
-			else if (e.ValueKind == JsonValueKind.Array)
-				foreach (JsonElement item in e.EnumerateArray())
-					node.Add(node.Count.ToString(), From(item));
 			else
 				return new JSONData(e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText());
 			return node;
@@ -41,11 +38,10 @@ namespace SimpleJSON
 		public virtual JSONNode this[int index]
 		{
 			get { return new JSONLazyCreator(this, index.ToString()); }
-			set { }
 		}
 
 		public virtual int Count { get { return 0; } }
-		public virtual string Value { get { return ""; } set { } }
+		public virtual string Value { get { return ""; } }
 		public JSONClass AsObject { get { return this as JSONClass; } }
 
 		public static implicit operator JSONNode(string s) { return new JSONData(s); }
@@ -56,7 +52,7 @@ namespace SimpleJSON
 	{
 		string value;
 		public JSONData(string value) { this.value = value; }
-		public override string Value { get { return value; } set { this.value = value; } }
+		public override string Value { get { return value; } }
 		public override string ToString() { return JsonSerializer.Serialize(value); }
 	}
 
@@ -78,7 +74,6 @@ namespace SimpleJSON
 		public override JSONNode this[int index]
 		{
 			get { return index < 0 || index >= items.Count ? new JSONLazyCreator(this, index.ToString()) : items[index].Value; }
-			set { items[index] = new KeyValuePair<string, JSONNode>(items[index].Key, value); }
 		}
 
 		public override int Count { get { return items.Count; } }
@@ -131,7 +126,6 @@ namespace SimpleJSON
 		public override JSONNode this[int index]
 		{
 			get { return this[index.ToString()]; }
-			set { this[index.ToString()] = value; }
 		}
 
 		public override string ToString() { return ""; }

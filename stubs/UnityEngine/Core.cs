@@ -28,12 +28,6 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original, Transform parent = null, bool worldPositionStays = false) where T : Object =>
 			Engine.Instantiate(original, parent, worldPositionStays);
-		public static void Destroy(Object obj, float t = 0f)
-		{
-			if (obj is null) return;
-			if (t > 0f) Engine.AddTimer(null, t, () => Destroy(obj));
-			else Engine.destroyQueue.Add(obj);
-		}
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -71,14 +65,12 @@ namespace UnityEngine
 			}
 		}
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			transform = new Transform { gameObject = this };
 			this.components.Add(transform);
 			Engine.objects.Add(this);
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public void SetActive(bool value)
@@ -114,10 +106,6 @@ namespace UnityEngine
 				if (c is T t) return t;
 			return default;
 		}
-		public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
-		public void SendMessage(string methodName) => Engine.SendMessage(this, methodName);
 
 		public static GameObject Find(string name)
 		{
@@ -133,11 +121,6 @@ namespace UnityEngine
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : default;
-		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var list = new List<T>();
@@ -163,7 +146,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName) => Engine.SendMessage(gameObject, methodName);
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] Transform _parent;
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -174,7 +157,6 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
 		public Vector3 position
 		{
@@ -236,21 +218,8 @@ namespace UnityEngine
 		}
 		internal void AttachRaw(Transform p) { _parent = p; p.children.Add(this); }
 
-		/// <summary>Child by name, or by a path "a/b"; inactive children too.</summary>
-		public Transform Find(string path)
-		{
-			Transform t = this;
-			foreach (string part in path.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform c in t.children)
-					if (c.name == part) { next = c; break; }
-				if (next == null) return null;
-				t = next;
-			}
-			return t;
-		}
-		public Transform FindChild(string path) => Find(path);
+		/// <summary>Child by name; inactive children too.</summary>
+		public Transform FindChild(string name) => children.Find(c => c.name == name);
 
 		internal RectTransform ToRect()
 		{
@@ -345,7 +314,6 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 
 	/// <summary>The engine's bookkeeping: live objects, the life cycle, coroutines, timers and cloning.</summary>
 	static class Engine
@@ -354,7 +322,6 @@ namespace UnityEngine
 		internal static List<MonoBehaviour> updaters = new List<MonoBehaviour>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Timer> timers = new List<Timer>();
-		internal static List<Object> destroyQueue = new List<Object>();
 		/// <summary>While above 0 (a scene build or a clone under way) the life cycle waits.</summary>
 		internal static int defer;
 
@@ -423,27 +390,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void DestroyNow(Object o)
+		internal static void DestroyNow(GameObject go)
 		{
-			if (o.destroyed) return;
-			if (o is GameObject go)
-			{
-				if (go.activeInHierarchy) Deactivate(go);
-				go.transform.parent?.children.Remove(go.transform);
-				Kill(go);
-			}
-			else if (o is Component c && !(c is Transform))
-			{
-				if (c is MonoBehaviour mb)
-				{
-					Sleep(mb);
-					mb.StopAllCoroutines();
-					if (mb.awoken) Call(mb, Messages(mb.GetType()).onDestroy);
-				}
-				c.gameObject.components.Remove(c);
-				c.destroyed = true;
-			}
-			else if (!(o is Component)) o.destroyed = true;
+			if (go.activeInHierarchy) Deactivate(go);
+			Kill(go);
 		}
 		static void Kill(GameObject go)
 		{
@@ -524,7 +474,7 @@ namespace UnityEngine
 			for (int i = 0; i < timers.Count; i++)
 			{
 				Timer t = timers[i];
-				if (!t.done && !(t.owner is null) && t.owner.destroyed) t.done = true;
+				if (!t.done && t.owner.destroyed) t.done = true;
 				if (!t.done && Time.time >= t.due) { t.done = true; t.act(); }
 				finished |= t.done;
 			}
@@ -582,8 +532,8 @@ namespace UnityEngine
 		}
 
 		static readonly Dictionary<Type, List<FieldInfo>> fieldCache = new Dictionary<Type, List<FieldInfo>>();
-		/// <summary>The fields Unity serializes: all of the engine's own, and public or [SerializeField]
-		/// fields of serializable types in the project's classes.</summary>
+		/// <summary>The fields Unity serializes: all of the engine's own, and public fields of
+		/// serializable types in the project's classes.</summary>
 		static List<FieldInfo> Fields(Type type)
 		{
 			if (fieldCache.TryGetValue(type, out List<FieldInfo> list)) return list;
@@ -593,7 +543,7 @@ namespace UnityEngine
 				{
 					if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
 					bool engine = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
-					if (engine || ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType)))
+					if (engine || (f.IsPublic && Serializable(f.FieldType)))
 						list.Add(f);
 				}
 			return fieldCache[type] = list;

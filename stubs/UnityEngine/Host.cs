@@ -24,7 +24,6 @@ namespace UnityEngine
 			Engine.updaters.Clear();
 			Engine.coroutines.Clear();
 			Engine.timers.Clear();
-			Engine.destroyQueue.Clear();
 			Engine.defer = 0;
 			Time.time = Time.deltaTime = 0;
 			Time.timeScale = 1;
@@ -67,14 +66,6 @@ namespace UnityEngine
 			}
 			Engine.RunCoroutines();
 			Engine.RunTimers();
-			if (Engine.destroyQueue.Count > 0)
-			{
-				Object[] queue = Engine.destroyQueue.ToArray();
-				Engine.destroyQueue.Clear();
-				foreach (Object o in queue) Engine.DestroyNow(o);
-				Engine.objects.RemoveAll(g => g.destroyed);
-				Engine.updaters.RemoveAll(mb => mb.destroyed);
-			}
 			SceneManager.LoadPending();
 		}
 

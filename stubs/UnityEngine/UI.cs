@@ -52,12 +52,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Renderer : Component
-	{
-		public bool enabled = true;
-	}
-
-	public class SpriteRenderer : Renderer
+	public class SpriteRenderer : Component
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
@@ -77,8 +72,7 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	public class Collider2D : Behaviour { }
-	public class CircleCollider2D : Collider2D { }
+	public class CircleCollider2D : Behaviour { }
 	public class Canvas : Behaviour { }
 
 	public class AudioClip : Object { }
@@ -125,7 +119,6 @@ namespace UnityEngine.UI
 
 	public class Button : Behaviour
 	{
-		public bool interactable = true;
 		public UnityEvent onClick = new UnityEvent();
 		public Image image => GetComponent<Image>();
 	}
