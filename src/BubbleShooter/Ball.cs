@@ -15,7 +15,6 @@ namespace BubbleShooter
         public enum BallType { None, Red, Green, Blue, Yellow, Purple, Block, Spike }
 
         public BallType type;
-        public int subType;
         public BoostGui.BoostType boostType;
         public GridBallCell GridCell;
         public bool IsCreatedOnStart;
@@ -24,7 +23,6 @@ namespace BubbleShooter
         public void SetTypes(int type, int subType, bool isPlayerBall)
         {
             this.type = (BallType)type;
-            this.subType = subType;
             boostType = BoostGui.BoostType.None;
             BallSprite.sprite = ReferanceHandler.instance.BallSprites[type - 1];
         }

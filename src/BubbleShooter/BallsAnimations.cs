@@ -3,6 +3,9 @@ using UnityEngine;
 
 namespace BubbleShooter
 {
+    /// <summary>
+    /// Animations of the player's balls: a new shooting ball grows in.
+    /// </summary>
     public class BallsAnimations : MonoBehaviour
     {
         public static BallsAnimations instance;

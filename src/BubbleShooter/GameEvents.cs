@@ -30,7 +30,6 @@ namespace BubbleShooter
         public void OnLevelGeneratedBall(Ball ball)
         {
             AddColor(GameGrid.instance.ColorsCount, ball.type, 1);
-            AddColor(GameGrid.instance.ColorsCountPermenent, ball.type, 1);
         }
 
         /// <summary>

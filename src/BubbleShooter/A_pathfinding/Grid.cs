@@ -31,14 +31,13 @@ namespace A_pathfinding
                 for (int y = 0; y < sizeY; y++)
                 {
                     grid[x, y] = new Node();
-                    grid[x, y].worldPosition = new Vector3(x * nodeRadius * 2, (y - extraRows) * nodeRadius * 2, 0);
                 }
             }
         }
 
         /// <summary>
-        /// Every active node joined to topNode through active nodes. Links point towards the
-        /// top node only, so the search starts from the nodes that link to it.
+        /// Every active node joined to topNode through active nodes. Cell nodes link both ways;
+        /// only the top node has no links out, so the search starts from the nodes that link to it.
         /// </summary>
         public HashSet<Node> GetConnectedToTop()
         {
