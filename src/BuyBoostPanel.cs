@@ -20,7 +20,9 @@ public class BuyBoostPanel : MenuPanel
 		instance = this;
 	}
 
-	/// <summary>BlockBlast: onPurchased adds the boost once the price is paid.</summary>
+	/// <summary>
+	/// BlockBlast: onPurchased adds the boost once the price is paid.
+	/// </summary>
 	public void SetUp(Sprite icon, string name, int price, Action onPurchased)
 	{
 		Icon.sprite = icon;
@@ -31,7 +33,9 @@ public class BuyBoostPanel : MenuPanel
 		Show();
 	}
 
-	/// <summary>Bubble game: a purchase adds three of the boost to its saved count.</summary>
+	/// <summary>
+	/// Bubble game: a purchase adds three of the boost to its saved count.
+	/// </summary>
 	public void SetUp(BubbleShooter.BoostGui boost)
 	{
 		SetUp(boost.Icon, boost.Type.ToString(), boost.Price, () =>
@@ -41,11 +45,7 @@ public class BuyBoostPanel : MenuPanel
 		});
 	}
 
-	public override void Show()
-	{
-		base.Show();
-		PanelController.instance.GameCurrencyPanel.Show();
-	}
+	protected override bool ShowsCoins { get { return true; } }
 
 	public void OnClickBuy()
 	{
@@ -55,16 +55,6 @@ public class BuyBoostPanel : MenuPanel
 		if (!Pay(price))
 			return;
 		onPurchased();
-		Hide();
-		PanelController.instance.GameCurrencyPanel.Hide();
-	}
-
-	public override void OnClickClose()
-	{
-		if (IsMoving)
-			return;
-		Audio.instance.playSound("Click");
-		Hide();
-		PanelController.instance.GameCurrencyPanel.Hide();
+		Close();
 	}
 }

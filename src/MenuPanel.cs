@@ -6,12 +6,19 @@ using UnityEngine;
 /// </summary>
 public class MenuPanel : MonoBehaviour
 {
-	/// <summary>Shown again when this panel closes, e.g. the panel that opened the shop.</summary>
+	/// <summary>
+	/// Shown again when this panel closes, e.g. the panel that opened the shop.
+	/// </summary>
 	public MenuPanel ShowAfterClose;
 	[HideInInspector] public bool IsIn;
 	[HideInInspector] public bool IsMoving;
 
 	int ShowCount;
+
+	/// <summary>
+	/// True for the panels that sell for coins: the coin counter shows while they are in.
+	/// </summary>
+	protected virtual bool ShowsCoins { get { return false; } }
 
 	/// <summary>
 	/// Sets the panel up closed: out of view until Show.
@@ -25,6 +32,8 @@ public class MenuPanel : MonoBehaviour
 
 	public virtual void Show()
 	{
+		if (ShowsCoins)
+			PanelController.instance.GameCurrencyPanel.Show();
 		if (IsIn)
 			return;
 		IsIn = true;
@@ -41,7 +50,9 @@ public class MenuPanel : MonoBehaviour
 		StartCoroutine(HideC());
 	}
 
-	/// <summary>Called once the show animation has ended.</summary>
+	/// <summary>
+	/// Called once the show animation has ended.
+	/// </summary>
 	public virtual void OnFinishEnter()
 	{
 	}
@@ -51,9 +62,19 @@ public class MenuPanel : MonoBehaviour
 		if (IsMoving)
 			return;
 		Audio.instance.playSound("Click");
-		Hide();
+		Close();
 		if (ShowAfterClose != null)
 			ShowAfterClose.Show();
+	}
+
+	/// <summary>
+	/// Hides the panel, and the coin counter with it for the panels that show it.
+	/// </summary>
+	protected void Close()
+	{
+		Hide();
+		if (ShowsCoins)
+			PanelController.instance.GameCurrencyPanel.Hide();
 	}
 
 	/// <summary>

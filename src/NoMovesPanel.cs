@@ -21,11 +21,7 @@ public class NoMovesPanel : MenuPanel
 		gameObject.SetActive(false);
 	}
 
-	public override void Show()
-	{
-		base.Show();
-		PanelController.instance.GameCurrencyPanel.Show();
-	}
+	protected override bool ShowsCoins { get { return true; } }
 
 	public void OnClickBuyMoves()
 	{
@@ -34,8 +30,7 @@ public class NoMovesPanel : MenuPanel
 		Audio.instance.playSound("Click");
 		if (!Pay(Price))
 			return;
-		Hide();
-		PanelController.instance.GameCurrencyPanel.Hide();
+		Close();
 		OverRideEvents.instance.OnMoreMoves(MovesAmount);
 	}
 
@@ -43,9 +38,7 @@ public class NoMovesPanel : MenuPanel
 	{
 		if (IsMoving)
 			return;
-		Audio.instance.playSound("Click");
-		Hide();
-		PanelController.instance.GameCurrencyPanel.Hide();
+		base.OnClickClose();
 		OverRideEvents.instance.OnDidntGetMoreMoves();
 	}
 }

@@ -18,7 +18,9 @@ public class ProjectSelector : MonoBehaviour
 		instance = this;
 	}
 
-	/// <summary>The app id the store page is opened with.</summary>
+	/// <summary>
+	/// The app id the store page is opened with.
+	/// </summary>
 	public static string BundleId()
 	{
 		return Application.identifier;

@@ -12,7 +12,9 @@ public class SaveAndReadFromFile
 		File.WriteAllText(folder + fileName + ".json", text);
 	}
 
-	/// <summary>The level file's text, or "null" when there is no such file.</summary>
+	/// <summary>
+	/// The level file's text, or "null" when there is no such file.
+	/// </summary>
 	public static string ReadFile(int level, string folder)
 	{
 		string path = folder + level + ".json";
