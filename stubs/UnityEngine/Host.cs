@@ -167,13 +167,29 @@ namespace UnityEngine
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 	}
 
-	/// <summary>Kept in memory only.</summary>
+	/// <summary>Kept in memory, and in a file once Load has named one (the start does; the tests do not).</summary>
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, int> prefs = new Dictionary<string, int>();
+		static string file;
 		public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out int v) ? v : defaultValue;
-		public static void SetInt(string key, int value) => prefs[key] = value;
-		public static void DeleteAll() => prefs.Clear();
+		public static void SetInt(string key, int value) { prefs[key] = value; Save(); }
+		public static void DeleteAll() { prefs.Clear(); Save(); }
+
+		/// <summary>
+		/// Stand-in only: reads the prefs from the file if it is there, and writes them to it on each change.
+		/// </summary>
+		public static void Load(string path)
+		{
+			file = path;
+			if (File.Exists(path))
+				foreach (string line in File.ReadAllLines(path))
+					prefs[line.Split('=')[0]] = int.Parse(line.Split('=')[1]);
+		}
+		static void Save()
+		{
+			if (file != null) File.WriteAllLines(file, System.Linq.Enumerable.Select(prefs, p => p.Key + "=" + p.Value));
+		}
 	}
 }
 
