@@ -2,6 +2,7 @@
 // standard input, one a line, running a frame after each.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -12,6 +13,7 @@ static class Program
 	{
 		string scene = args.Length > 0 ? args[0] : "";
 		EngineHost.Reset();
+		PlayerPrefs.Load("PlayerPrefs.txt");
 		SceneManager.LoadScene(scene);
 		EngineHost.RunFrame();
 		if (SceneManager.GetActiveScene().name != scene)
@@ -21,8 +23,15 @@ static class Program
 		{
 			if (line.Trim().Length == 0)
 				continue;
-			if (!Act(line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries)))
-				Console.WriteLine("Cannot do: " + line);
+			try
+			{
+				if (!Act(line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries)))
+					Console.WriteLine("Cannot do: " + line);
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+			}
 		}
 		return 0;
 	}
@@ -62,6 +71,11 @@ static class Program
 					return false;
 				Input.SetKey(key, a[2] == "down");
 				break;
+			case "set":
+				string[] s = a.Length == 3 ? a[2].Split(' ', 2) : new string[0];
+				if (s.Length != 2 || !Set(a[1], s[0], s[1]))
+					return false;
+				break;
 			case "frames":
 				if (a.Length != 2 || !int.TryParse(a[1], out n) || n < 0)
 					return false;
@@ -78,6 +92,37 @@ static class Program
 		}
 		EngineHost.RunFrame();
 		return true;
+	}
+
+	/// <summary>
+	/// Sets a component's public field or property on the active object of that name, as the inspector does.
+	/// </summary>
+	static bool Set(string name, string field, string value)
+	{
+		const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
+		foreach (Component c in Named(UnityEngine.Object.FindObjectsOfType<Component>(), name))
+		{
+			FieldInfo f = c.GetType().GetField(field, flags);
+			PropertyInfo p = f == null ? c.GetType().GetProperty(field, flags) : null;
+			Type t = f?.FieldType ?? (p != null && p.CanWrite ? p.PropertyType : null);
+			if (t == null)
+				continue;
+			object v;
+			try
+			{
+				v = t.IsEnum ? Enum.Parse(t, value, true) : Convert.ChangeType(value, t);
+			}
+			catch
+			{
+				return false;
+			}
+			if (f != null)
+				f.SetValue(c, v);
+			else
+				p.SetValue(c, v, BindingFlags.DoNotWrapExceptions, null, null, null);
+			return true;
+		}
+		return false;
 	}
 
 	static List<T> Named<T>(T[] all, string name) where T : Component
