@@ -185,9 +185,16 @@ public static class Scenes
 		board.BoardParent = Rect("BoardParent", board.transform, 630, 630);
 		board.TilePrefab = BlockBlastTile(70);
 
-		Add<BlockBlast.GameHandler>("GameHandler", null);
+		BlockBlast.GameHandler game = Add<BlockBlast.GameHandler>("GameHandler", null);
+		game.MovesText = Label("MovesText", canvas);
+		game.MovesText.transform.localPosition = new Vector3(0, 580, 0);
+		game.ScoreText = Label("ScoreText", canvas);
+		game.ScoreText.transform.localPosition = new Vector3(250, 580, 0);
 		Add<BloackBlastOverRideEvents>("BloackBlastOverRideEvents", null);
-		Add<LevelObjectives>("LevelObjectives", null);
+		LevelObjectives objectives = Add<LevelObjectives>("LevelObjectives", null);
+		objectives.ObjectivesParent = Rect("Objectives", canvas, 400, 40);
+		objectives.ObjectivesParent.localPosition = new Vector3(0, 500, 0);
+		objectives.ObjectiveTextPrefab = EngineHost.Prefab("ObjectiveText").AddComponent<Text>();
 		BlockBlastReferances();
 
 		BoostsHandler boosts = Add<BoostsHandler>("BoostsHandler", canvas);
@@ -324,11 +331,17 @@ public static class Scenes
 		LevelBuilderCell c = cell.AddComponent<LevelBuilderCell>();
 		c.MainType = 1;
 		c.main = cell.AddComponent<Image>();
-		cell.AddComponent<Button>().onClick.AddListener(c.OnClick);
+		cell.AddComponent<Button>().onClick.AddListener(c.Select);
 		c.front = Rect("Front", cell.transform).gameObject.AddComponent<Image>();
 		c.SelectedIndicator = Rect("Selected", cell.transform, 100, 100, false).gameObject;
 		c.SelectedIndicator.AddComponent<Image>();
 		return cell;
+	}
+
+	/// <summary>The cell button's call: LevelBuilderInput.SelectCell with the cell, which is the listener's target, so each clone passes itself.</summary>
+	static void Select(this LevelBuilderCell cell)
+	{
+		LevelBuilderInput.instance.SelectCell(cell);
 	}
 
 	static InputField Field(string name, Transform parent, string text)

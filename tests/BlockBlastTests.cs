@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using BlockBlast;
 using SimpleJSON;
 using UnityEngine;
@@ -267,5 +268,38 @@ public class BlockBlastTests
 		Tap(4, 0);
 		Assert.Equal(Type.MissionKey, P(4, 6).MainType);
 		Assert.Equal(0, Objective(0).CollectedCount);
+	}
+
+	static string Hud() => Game.MovesText.text + " " + Game.ScoreText.text + " " +
+		string.Join(", ", LevelObjectives.instance.AnalizedObjectives.ConvertAll(o => o.CountText.text));
+
+	[Fact]
+	public void Hud_ShowsMovesScoreAndObjectives_AfterATapAKeyAndBoughtMoves()
+	{
+		Start(1, new[] { Obj(GameHandler.LevelObjective.BringDown, 1), Obj(GameHandler.LevelObjective.CollectColor, 5, 2) });
+		Assert.Equal("1 0 BringDown 0/1, CollectColor Red 0/5, CollectColor Blue 0/5", Hud());
+		Set(Type.Vertical, Col.Red, 4, 1);
+		Set(Type.Normal, Col.Red, 4, 2, 4, 3);
+		T(4, 1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Assert.Equal("0 80 BringDown 0/1, CollectColor Red 2/5, CollectColor Blue 0/5", Hud());
+		Play.Frames(150);
+		Assert.Equal("0 80 BringDown 1/1, CollectColor Red 2/5, CollectColor Blue 0/5", Hud());
+		PlayerPrefs.SetInt(Keys.Currency, 20);
+		Play.Click("BuyMoves");
+		Assert.Equal("5", Game.MovesText.text);
+	}
+
+	[Fact]
+	public void LevelWithNoFile_LogsAnErrorAndStartsNoLevel()
+	{
+		Play.Load("BlockBlastGame");
+		GameHandler.LevelNumber = 99;
+		var log = new StringWriter();
+		TextWriter old = System.Console.Out;
+		System.Console.SetOut(log);
+		try { Play.Frames(1); } finally { System.Console.SetOut(old); }
+		Assert.Contains("Error: No level file for level 99", log.ToString());
+		Assert.Empty(Board.instance.BoardTiles);
+		Assert.False(Game.CanClick);
 	}
 }

@@ -99,6 +99,17 @@ public class BuilderTests
 	}
 
 	[Fact]
+	public void ShiftClickOnASelectedCellTakesItOut()
+	{
+		Play.Load("BlockBlastBuilder");
+		Click(Cell(0, 0));
+		Shift(true);
+		Click(Cell(1, 1));
+		Click(Cell(0, 0));
+		Assert.Equal(new[] { 11 }, Selected());
+	}
+
+	[Fact]
 	public void MainAndSubTypesDrawOnSelectedCells()
 	{
 		Play.Load("BlockBlastBuilder");

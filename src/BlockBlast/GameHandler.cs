@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using SimpleJSON;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace BlockBlast
 {
@@ -44,6 +45,9 @@ namespace BlockBlast
         [HideInInspector] public int MaxMoves;
         [HideInInspector] public bool CanClick;
 
+        public Text MovesText;
+        public Text ScoreText;
+
         public event Action OnCanClick;
         public event Action<bool> OnGameOver;
 
@@ -62,7 +66,13 @@ namespace BlockBlast
             if (LevelJson == null)
             {
                 var events = OverRideEvents.instance;
-                events.OnPressedPlayLevelButton(LevelNumber, SaveAndReadFromFile.ReadFile(events.GetFileLevel(LevelNumber), events.GetLevelsFolderPath()));
+                string data = SaveAndReadFromFile.ReadFile(events.GetFileLevel(LevelNumber), events.GetLevelsFolderPath());
+                if (data == "null")
+                {
+                    Debug.LogError("No level file for level " + LevelNumber);
+                    return;
+                }
+                events.OnPressedPlayLevelButton(LevelNumber, data);
             }
 
             var board = LevelJson["board"];
@@ -86,6 +96,7 @@ namespace BlockBlast
             levelScore = int.Parse(rules["score"]);
 
             Board.instance.Create();
+            ShowCounts();
 
             if (BotTester.instance != null)
             {
@@ -261,6 +272,7 @@ namespace BlockBlast
                 int distance = Mathf.Abs(tile.GetX() - tiles[0].GetX()) + Mathf.Abs(tile.GetY() - tiles[0].GetY());
                 playObject.DestroyPlayObject(counter, distance);
             }
+            ShowCounts();
 
             // Refills until no key stands on the bottom of its column.
             do
@@ -276,6 +288,7 @@ namespace BlockBlast
                 }
             }
             while (CollectKeys(counter));
+            ShowCounts();
 
             if (LevelObjectives.instance.IsAllCompleted())
             {
@@ -304,6 +317,16 @@ namespace BlockBlast
                     OnCanClick();
                 }
             }
+        }
+
+        /// <summary>
+        /// Shows the moves left, the score and each objective's count.
+        /// </summary>
+        private void ShowCounts()
+        {
+            MovesText.text = MaxMoves.ToString();
+            ScoreText.text = ScoreMade.ToString();
+            LevelObjectives.instance.ShowCounts();
         }
 
         /// <summary>
@@ -403,6 +426,7 @@ namespace BlockBlast
         public void OnMoreMoves(int amount)
         {
             MaxMoves += amount;
+            ShowCounts();
             CanClick = true;
             if (OnCanClick != null)
             {

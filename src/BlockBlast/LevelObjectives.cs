@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace BlockBlast
 {
@@ -13,6 +14,7 @@ namespace BlockBlast
         public PlayObject.PlayObjectColor SubType;
         public int TotalCount;
         public int CollectedCount;
+        public Text CountText;
 
         public bool IsCompleted()
         {
@@ -28,6 +30,12 @@ namespace BlockBlast
         public static LevelObjectives instance;
 
         public List<AnalizedObjective> AnalizedObjectives = new List<AnalizedObjective>();
+
+        /// <summary>
+        /// Copied under ObjectivesParent, one a row, to show each objective's count.
+        /// </summary>
+        public Text ObjectiveTextPrefab;
+        public Transform ObjectivesParent;
 
         /// <summary>
         /// The piece each objective collects, in LevelObjective order.
@@ -63,12 +71,15 @@ namespace BlockBlast
                 int types = data.ObjectiveType == GameHandler.LevelObjective.CollectColor ? data.TotalTypes : 1;
                 for (int i = 0; i < types; i++)
                 {
+                    Text text = Instantiate(ObjectiveTextPrefab, ObjectivesParent);
+                    text.transform.localPosition = new Vector3(0, -40 * AnalizedObjectives.Count, 0);
                     AnalizedObjectives.Add(new AnalizedObjective
                     {
                         ObjectiveType = data.ObjectiveType,
                         MainType = objectivePieces[(int)data.ObjectiveType],
                         SubType = (PlayObject.PlayObjectColor)i,
-                        TotalCount = data.TotalCount
+                        TotalCount = data.TotalCount,
+                        CountText = text
                     });
                 }
             }
@@ -104,6 +115,18 @@ namespace BlockBlast
                 {
                     objective.CollectedCount++;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Writes e.g. "CollectColor Red 5/10" or "BringDown 0/2".
+        /// </summary>
+        public void ShowCounts()
+        {
+            foreach (AnalizedObjective objective in AnalizedObjectives)
+            {
+                string color = objective.ObjectiveType == GameHandler.LevelObjective.CollectColor ? " " + objective.SubType : "";
+                objective.CountText.text = objective.ObjectiveType + color + " " + objective.CollectedCount + "/" + objective.TotalCount;
             }
         }
 
