@@ -469,19 +469,37 @@ public static class Scenes
 		return button.GetComponent<RectTransform>();
 	}
 
-	/// <summary>The bubble editor: the level grid LevelData saves and loads.</summary>
+	/// <summary>
+	/// The bubble editor: the level grid LevelData saves and loads, the level, star score and moves
+	/// fields, a button for each ball type (0 empty) and Save, Load and Play.
+	/// </summary>
 	static void BubbleBuilder()
 	{
 		RectTransform canvas = Canvas();
-		Add<BubbleShooter.LevelBuilderHandler>("LevelBuilderHandler", null);
+		BubbleShooter.LevelBuilderHandler handler = Add<BubbleShooter.LevelBuilderHandler>("LevelBuilderHandler", null);
+		handler.LevelInputField = Field("Level", canvas, "1");
+		handler.ScoreThreeInputField = Field("s3", canvas, "0");
+		handler.ScoreTwoInputField = Field("s2", canvas, "0");
+		handler.ScoreOneInputField = Field("s1", canvas, "0");
+		handler.MovesMaxInputField = Field("mmax", canvas, "100");
+		handler.MovesMinInputField = Field("mmin", canvas, "100");
+		Btn("Save", canvas, handler.SaveLevel);
+		Btn("Load", canvas, handler.LoadLevel);
+		Btn("Play", canvas, handler.PlayLevel);
 		LevelBuilderGrid grid = Add<LevelBuilderGrid>("LevelBuilderGrid", canvas);
 		grid.CellsParent = Rect("Cells", grid.transform, 700, 1200);
 		grid.TypeSprites = new Sprite[8];
 		grid.TypeSprites[0] = Art(Color.white);
 		BallArt().CopyTo(grid.TypeSprites, 1);
+		for (int i = 0; i < grid.TypeSprites.Length; i++)
+		{
+			int type = i;
+			Btn("Type" + type, canvas, () => handler.SetSelectedTypeOnClick(type));
+		}
 		GameObject cell = EngineHost.Prefab("Cell");
 		cell.AddComponent<RectTransform>().sizeDelta = new Vector2(70, 70);
 		grid.CellPrefab = cell.AddComponent<LevelBuilderGridCell>();
 		grid.CellPrefab.Graphic = cell.AddComponent<Image>();
+		cell.AddComponent<Button>().onClick.AddListener(grid.CellPrefab.OnClick);
 	}
 }

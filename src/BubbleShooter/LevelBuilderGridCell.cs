@@ -24,5 +24,13 @@ namespace BubbleShooter
         {
             SubType = type;
         }
+
+        /// <summary>
+        /// Gives the cell the ball type chosen in the editor.
+        /// </summary>
+        public void OnClick()
+        {
+            SetMainType(LevelBuilderHandler.instance.SelectedType);
+        }
     }
 }
