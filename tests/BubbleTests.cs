@@ -73,6 +73,7 @@ public class BubbleTests
 		Assert.Equal(Player.ShootingBallPos.position, Player.ShootingBall.transform.position);
 		Assert.Equal(Player.WaitingBallPos.position, Player.WaitingBall.transform.position);
 		Assert.Equal(Ball.BallType.Green, Player.ShootingBall.type);
+		Assert.Equal(Player.ShootingBallPos.position.y + GridMovement.instance.LowestBallDistance, At(3, 2).transform.position.y, 3);
 	}
 
 	[Fact]
@@ -136,6 +137,23 @@ public class BubbleTests
 	}
 
 	[Fact]
+	public void Shot_FliesAtBallSpeed_SwapInFlightDoesNothing()
+	{
+		Play.Load("GameBbl");
+		Level(1, 5, 100, "5,1,1");
+		Play.Frames(60);
+		Ball fired = Player.ShootingBall, next = Player.WaitingBall;
+		Aim(0f, 0f);
+		Input.SetMouseButton(0, false);
+		Play.Frames(2);
+		Play.Click("Swap");
+		Play.Frames(12);
+		Assert.Equal(148, fired.GridCell.indexY);
+		Assert.Same(next, Player.ShootingBall);
+		Assert.Equal(Player.ShootingBallPos.position, next.transform.position);
+	}
+
+	[Fact]
 	public void Boosts_ArmedBombClearsAround_SuperBallBoughtThenPassesThrough()
 	{
 		Play.Load("GameBbl");
@@ -168,7 +186,7 @@ public class BubbleTests
 		Assert.Same(ReferanceHandler.instance.BallFireball, Player.ShootingBall.BallSprite.sprite);
 		Assert.Equal("2", Play.Button("BoostSuperBall").GetComponent<BoostGui>().CountText.text);
 		Play.Frames(130);
-		Shoot(2.25f, 4.5f);
+		Shoot(2.25f, 2.5f);
 		Assert.Null(At(9, 1));
 		Assert.True(GameEvents.instance.IsGameOver);
 	}

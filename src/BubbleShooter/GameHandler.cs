@@ -174,18 +174,20 @@ namespace BubbleShooter
             List<Vector3> points = new List<Vector3>(data.PathPoints);
             if (data.TargetCell != null)
                 points.Add(data.TargetCell.GetWorldPosition());
+            float startTime = Time.time;
             for (int i = 0; i < points.Count && ShowVisual(); i++)
             {
                 Vector3 source = ball.transform.position;
                 float duration = Vector3.Distance(source, points[i]) / BallSpeed;
-                float startTime = Time.time;
                 float normalizeTime = 0;
                 while (normalizeTime < 1)
                 {
                     normalizeTime = Mathf.Clamp01((Time.time - startTime) / duration);
                     ball.transform.position = Vector3.Lerp(source, points[i], normalizeTime);
-                    yield return null;
+                    if (normalizeTime < 1)
+                        yield return null;
                 }
+                startTime += duration;
             }
             GameEvents.instance.OnBallShot(ball, data);
         }

@@ -15,11 +15,9 @@ namespace BubbleShooter
         /// </summary>
         public bool BallsReady;
         /// <summary>
-        /// The lowest ball is brought down to this height above the shooting ball, but the highest
-        /// ball never below HighestBallDistance, so the top of the view stays filled.
+        /// The lowest ball is brought down to this height above the shooting ball.
         /// </summary>
         public float LowestBallDistance = 6f;
-        public float HighestBallDistance = 8f;
         public float MoveDuration = .5f;
 
         void Awake()
@@ -30,15 +28,12 @@ namespace BubbleShooter
         public void CalculateMovementDown()
         {
             Ball lowest = GameGrid.instance.GetLowsetBall();
-            Ball highest = GameGrid.instance.GetHighestBall();
+            // Sets the highest ball cache, which GameGrid.OnNewBall reads.
+            GameGrid.instance.GetHighestBall();
             float shootingY = PlayerHandler.instance.ShootingBallPos.position.y;
             float amount = 0;
             if (lowest != null)
-            {
-                float lowestAmount = lowest.GridCell.GetWorldPosition().y - (shootingY + LowestBallDistance);
-                float highestAmount = highest.GridCell.GetWorldPosition().y - (shootingY + HighestBallDistance);
-                amount = Mathf.Min(lowestAmount, highestAmount);
-            }
+                amount = lowest.GridCell.GetWorldPosition().y - (shootingY + LowestBallDistance);
             if (amount <= 0)
             {
                 BallsReady = true;

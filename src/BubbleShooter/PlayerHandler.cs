@@ -113,8 +113,8 @@ namespace BubbleShooter
 		public void SwitchBallOnClick ()
 		{
 			// Swapping is refused while a swap is animating, after game over, and while a boost is
-			// armed on the current ball.
-			if (!IsSwitchingBall && !GameEvents.instance.IsGameOver && !IsBoostActive)
+			// armed on the current ball or a shot or grid move is under way.
+			if (!IsSwitchingBall && !GameEvents.instance.IsGameOver && !IsBoostActive && GridMovement.instance.BallsReady)
 			{
 				Audio.instance.playSound ("SwapBall");
 				StartCoroutine (SwitchBallC ());
