@@ -70,4 +70,21 @@ public class BubbleBuilderTests
 		Assert.Equal("5", GameGui.instance.MovesText.text);
 		Assert.Equal(40, GameEvents.instance.MaxScore);
 	}
+
+	[Fact]
+	public void FromWeb_SavesUnderTheLoadedLevel_NoFile_LoadsTheGridBack()
+	{
+		Play.Load("BubbleBuilder");
+		LevelBuilderHandler.instance.FromWeb = true;
+		Field("Level").text = "5";
+		Play.Click("Load");
+		Play.Click("Type3");
+		Click(Cell(4, 1));
+		Play.Click("Save");
+		Assert.False(File.Exists(Application.dataPath + "/Resources/Json/5.json"));
+		Play.Click("Type0");
+		Click(Cell(4, 1));
+		Play.Click("Load");
+		Assert.Equal(3, Cell(4, 1).MainType);
+	}
 }

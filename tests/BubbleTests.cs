@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using BubbleShooter;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -259,40 +258,5 @@ public class BubbleTests
 		Assert.Equal(147, fired.GridCell.indexY);
 		Assert.Same(fired, GameGrid.instance.GetLowsetBall());
 		Assert.Equal(149, GameGrid.instance.GetHighestBall().GridCell.indexY);
-	}
-
-	[Fact]
-	public void LevelData_SavesAndLoadsTheGrid_RefusesNull_WebSaveWritesNoFile_SavedLevelPlays()
-	{
-		Play.Load("BubbleBuilder");
-		Play.Frames(1);
-		LevelBuilderGridCell cell = LevelBuilderGrid.instance.AllCells.First(c => c != null && c.IndexX == 4 && c.IndexY == 1);
-		cell.SetMainType(2);
-		new LevelData { Level = 2, ScoreThree = 50, MovesMax = 9 }.Save();
-		JSONNode saved = JSON.Parse(File.ReadAllText(Application.dataPath + "/Resources/Json/2.json"));
-		Assert.Equal("2-0 0-0 50 9", string.Join(" ", new string[] { saved["g"]["4"]["1"], saved["g"]["0"]["2"], saved["s3"], saved["mmax"] }));
-		cell.SetMainType(0);
-		var loaded = new LevelData { Level = 2 };
-		loaded.Load(2, true);
-		Assert.Equal(2, cell.MainType);
-		Assert.Equal((50, 9), (loaded.ScoreThree, loaded.MovesMax));
-
-		var refused = new LevelData();
-		refused.LoadWithString("null");
-		Assert.Equal(100, refused.MovesMax);
-		Assert.Equal(2, cell.MainType);
-
-		LevelBuilderHandler.instance.FromWeb = true;
-		cell.SetMainType(3);
-		var web = new LevelData { Level = 5 };
-		web.Save();
-		Assert.Equal("3-0", (string)web.Json["g"]["4"]["1"]);
-		Assert.False(File.Exists(Application.dataPath + "/Resources/Json/5.json"));
-
-		GameHandler.CurrentLevel = 2;
-		SceneManager.LoadScene("GameBbl");
-		Play.Frames(60);
-		Assert.Equal(Ball.BallType.Green, At(4, 1).type);
-		Assert.Equal("9", GameGui.instance.MovesText.text);
 	}
 }
