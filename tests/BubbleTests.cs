@@ -112,6 +112,16 @@ public class BubbleTests
 		Assert.NotSame(fired, Player.ShootingBall);
 		Assert.Equal(Player.ShootingBallPos.position, Player.ShootingBall.transform.position);
 		Assert.False(GameEvents.instance.IsGameOver);
+
+		// A level with no balls: the first ball lands and the next one comes.
+		Play.Load("GameBbl");
+		Level(1, 5, 100);
+		Play.Frames(60);
+		fired = Player.ShootingBall;
+		Shoot(0f, 4f);
+		Play.Frames(120);
+		Assert.True(fired.IsUseable());
+		Assert.NotSame(fired, Player.ShootingBall);
 	}
 
 	[Fact]

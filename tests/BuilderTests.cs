@@ -124,6 +124,7 @@ public class BuilderTests
 		Play.Click("Main1");
 		Assert.Equal(new Color(0.8f, 0.8f, 0.8f, 1f), a.main.color);
 		Play.Click("Main0");
+		Assert.False(b.front.gameObject.activeSelf);
 		Play.Click("Sub2");
 		Assert.Equal(0, a.SubType);
 		Assert.False(a.front.gameObject.activeSelf);

@@ -88,8 +88,8 @@ namespace BlockBlast
                     {
                         for (int i = firstObjIndex; i < tilesIndiceAutoObjectives.Count; i+=yMiddle)
                         {
-                            // Every placed tile uses the first key's type.
-                            var objectiveChild = childObjectivesKeys[0];
+                            // Each placed tile takes the next key's type.
+                            var objectiveChild = childObjectivesKeys[objectivesSet];
                             tilesIndiceAutoObjectives[i].tileData.MainPlayObject = objectiveChild.MainType;
 
                             objectivesSet++;

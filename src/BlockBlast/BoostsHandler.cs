@@ -231,14 +231,14 @@ namespace BlockBlast
             {
                 animationName = "hammerAnim";
                 var tiles = Board.instance.GetAroundTiles(tile, 1);
-                // For a full 3x3 area index 4 is the clicked tile, so it is moved to the front to
-                // be handled first. Near edges index 4 is some other tile.
-                if (tiles.Count > 4)
+                // The clicked tile is moved to the front to be handled first.
+                int centerIndex = tiles.IndexOf(tile);
+                if (centerIndex > 0)
                 {
                     //switch first with the center
-                    var firstTile = tiles[4];
+                    var firstTile = tiles[centerIndex];
                     var centerTile = tiles[0];
-                    tiles[4] = centerTile;
+                    tiles[centerIndex] = centerTile;
                     tiles[0] = firstTile;
                 }
 

@@ -77,7 +77,7 @@ namespace BubbleShooter
                         continue;
                     GridBallCell cell = new GridBallCell();
                     cell.indexX = x;
-                    cell.indexX = y;
+                    cell.indexY = y;
                     cell.LocalPositionInParent = BallsParent.InverseTransformPoint(GetBallFirstPosition(x, y));
                     cell.BallSearchNode = A_pathfinding.Grid.instance.grid[x, y];
                     BallCellsGrid[x][y] = cell;
@@ -306,10 +306,11 @@ namespace BubbleShooter
             }
             else
             {
-                // Assumes both caches are set; on a null cache this throws.
-                if (ball.GridCell.indexY < mLowestBall.GridCell.indexY)
+                // The getters fill a null cache first; it stays null only when no ball is in the
+                // grid, and then the new ball takes it.
+                if (GetLowsetBall() == null || ball.GridCell.indexY < mLowestBall.GridCell.indexY)
                     mLowestBall = ball;
-                if (ball.GridCell.indexY > mHighestBall.GridCell.indexY)
+                if (GetHighestBall() == null || ball.GridCell.indexY > mHighestBall.GridCell.indexY)
                     mHighestBall = ball;
             }
             GridMovement.instance.CalculateMovementDown();

@@ -54,7 +54,7 @@ namespace BlockBlast.Builder
 
         public void SetMainType(int type) {
             MainType = type;
-            SetGraphics();
+            SetSubType(SubType);
         }
 
         /// <summary>
