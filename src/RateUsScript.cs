@@ -23,16 +23,16 @@ public class RateUsScript : MonoBehaviour
 
 			// Visit counter is bumped before any early exit, so hidden visits still count toward
 			// the next fifth.
-			int msc = PlayerPrefs.GetInt ("msc") + 1;
-			PlayerPrefs.SetInt ("msc", msc);
+			int msc = PlayerPrefs.GetInt (Keys.MainScreenCount) + 1;
+			PlayerPrefs.SetInt (Keys.MainScreenCount, msc);
 
 			if (MapRateUsButton != null) {
-					MapRateUsButton.SetActive (PlayerPrefs.GetInt ("lstgmwn") == 1);
+					MapRateUsButton.SetActive (PlayerPrefs.GetInt (Keys.LastGameWon) == 1);
 			}
 
 			// Shows only on every fifth visit (5, 10, 15...), only if the last game was won and
 			// the player has not rated yet; otherwise the panel hides itself at once.
-			if (msc < 5 || msc % 5 != 0 || PlayerPrefs.GetInt ("urgm") == 1 || PlayerPrefs.GetInt ("lstgmwn") == 0) {
+			if (msc < 5 || msc % 5 != 0 || PlayerPrefs.GetInt (Keys.UserRated) == 1 || PlayerPrefs.GetInt (Keys.LastGameWon) == 0) {
 					gameObject.SetActive (false);
 					return;
 			}
@@ -64,7 +64,7 @@ public class RateUsScript : MonoBehaviour
 	
 	public void RateUsOnClick ()
 	{
-			PlayerPrefs.SetInt ("urgm", 1);
+			PlayerPrefs.SetInt (Keys.UserRated, 1);
 
 			Debug.Log("STOREIDA: " + ProjectSelector.BundleId());
 			
@@ -77,9 +77,9 @@ public class RateUsScript : MonoBehaviour
 				offerIsShowen = false;
 				CrossPromotion.instance.RwrdRatingEnabled = false;
 					
-				int cur = PlayerPrefs.GetInt ("cur");
+				int cur = PlayerPrefs.GetInt (Keys.Currency);
 				cur += 50;
-				PlayerPrefs.SetInt ("cur", cur);
+				PlayerPrefs.SetInt (Keys.Currency, cur);
 					
 				if (PanelController.instance.GameCurrencyPanel != null)
 				{

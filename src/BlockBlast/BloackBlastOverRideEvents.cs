@@ -27,7 +27,7 @@ namespace BlockBlast
 
         public override void OnDidntWinLowLevel()
         {
-            PlayerPrefs.SetInt("objfinger", 0);
+            PlayerPrefs.SetInt(Keys.ShowObjectivesFinger, 0);
         }
 
         public override int GetScore()

@@ -132,26 +132,26 @@ namespace BubbleShooter
         }
         /// <summary>
         /// Promotion shows only on a level divisible by 3 that is beaten for the first time; the
-        /// check must read "mlc" before it is updated.
+        /// check must read Keys.MaxLevelCompleded before it is updated.
         /// </summary>
         public void OnGameWin()
         {
-            int maxCompletedLevel = PlayerPrefs.GetInt("mlc"); 
+            int maxCompletedLevel = PlayerPrefs.GetInt(Keys.MaxLevelCompleded); 
             bool showPromotion = GameHandler.CurrentLevel % 3 == 0 && GameHandler.CurrentLevel > maxCompletedLevel;
             
 
             if (maxCompletedLevel < GameHandler.CurrentLevel)
-                PlayerPrefs.SetInt("mlc", GameHandler.CurrentLevel);
+                PlayerPrefs.SetInt(Keys.MaxLevelCompleded, GameHandler.CurrentLevel);
 
             // Best stars and best score per level are stored separately, each only raised, never
             // lowered.
-            int currentStars = PlayerPrefs.GetInt("lsta" + GameHandler.CurrentLevel.ToString());
-            int currentScore = PlayerPrefs.GetInt("lsco" + GameHandler.CurrentLevel.ToString());
+            int currentStars = PlayerPrefs.GetInt(Keys.LevelStars + GameHandler.CurrentLevel.ToString());
+            int currentScore = PlayerPrefs.GetInt(Keys.LevelScore + GameHandler.CurrentLevel.ToString());
 
             if (currentStars < GameEvents.instance.StarsCount)
-                PlayerPrefs.SetInt("lsta" + GameHandler.CurrentLevel.ToString(),GameEvents.instance.StarsCount);
+                PlayerPrefs.SetInt(Keys.LevelStars + GameHandler.CurrentLevel.ToString(),GameEvents.instance.StarsCount);
             if (currentScore < GameEvents.instance.Score)
-                PlayerPrefs.SetInt("lsco" + GameHandler.CurrentLevel.ToString(), GameEvents.instance.Score);
+                PlayerPrefs.SetInt(Keys.LevelScore + GameHandler.CurrentLevel.ToString(), GameEvents.instance.Score);
 
 
 
