@@ -93,21 +93,21 @@ public class ScreenShotCreator : MonoBehaviour
             Set2Index = Random.Range(1, 7);
         }
 
-        Text mT = mTextHolder.FindChild("Afront").GetComponent<Text>() as Text;
+        Text mT = mTextHolder.FindChild("Afront").GetComponent<Text>();
        
         // Each color set needs at least three entries: [0] front text color, [1] front outline,
         // [2] back outline.
         mT.color = GetColorArray(Set1Index)[0];
         mT.GetComponent<Outline>().effectColor = GetColorArray(Set1Index)[1];
 
-        mT = mTextHolder.FindChild("Aback").GetComponent<Text>() as Text;
+        mT = mTextHolder.FindChild("Aback").GetComponent<Text>();
         mT.GetComponent<Outline>().effectColor = GetColorArray(Set1Index)[2];
 
-        mT = mTextHolder.FindChild("Bfront").GetComponent<Text>() as Text;
+        mT = mTextHolder.FindChild("Bfront").GetComponent<Text>();
         mT.color = GetColorArray(Set2Index)[0];
         mT.GetComponent<Outline>().effectColor = GetColorArray(Set2Index)[1];
 
-        mT = mTextHolder.FindChild("Bback").GetComponent<Text>() as Text;
+        mT = mTextHolder.FindChild("Bback").GetComponent<Text>();
         mT.GetComponent<Outline>().effectColor = GetColorArray(Set2Index)[2];
         
         mTextHolder.gameObject.SetActive(true);

@@ -77,8 +77,7 @@ namespace BlockBlast
             int StartLoopLevel = 20;
             int EndLoopLevel = 202;
             int modulLevel = EndLoopLevel - StartLoopLevel;
-            int returnLeve = EndLoopLevel < level ? StartLoopLevel + ((level - EndLoopLevel) % modulLevel) : level;
-            return returnLeve;
+            return EndLoopLevel < level ? StartLoopLevel + ((level - EndLoopLevel) % modulLevel) : level;
         }
 
         public override int GetCurrentLevel()

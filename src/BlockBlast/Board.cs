@@ -147,8 +147,7 @@ namespace BlockBlast
             Vector3[] v = new Vector3[4];
             BoardParent.GetWorldCorners(v);
             // Corner 0 is bottom-left and 2 is top-right, so this is the world width divided by 9.
-            var worldTileSize = (v[2].x - v[0].x) / MaxBoardCells;
-            return worldTileSize;
+            return (v[2].x - v[0].x) / MaxBoardCells;
         }
 
         public static Tile GetTile(int x, int y, bool ignoreDisable = false)

@@ -110,7 +110,7 @@ namespace BlockBlast
 	    /// otherwise a boost or a plain group.
 	    /// </summary>
 	    private void PlayMove() {
-	        var allHints = (GameHandler.instance.GetAllHints());
+	        var allHints = GameHandler.instance.GetAllHints();
 	        MovesUsed++;
 	        // Bubble sort, largest group first, so allHints[0] is the biggest match.
 	        if (allHints.Count > 1) {//sort
@@ -476,10 +476,9 @@ namespace BlockBlast
 	    {
 	        for (int level = 0; level < 2000; level++)
 	        {
-	            int l = level;
 	            string directionPath = Application.dataPath + "/BlockBlast/Resources/prosseced/";
 
-	            string res = SaveAndReadFromFile.ReadFile(l, directionPath);
+	            string res = SaveAndReadFromFile.ReadFile(level, directionPath);
 
 	            if (res == "null")
 	            {
@@ -495,7 +494,7 @@ namespace BlockBlast
 	            if (shouldKeep)
 	            {
 	                string directionPathToSave = Application.dataPath + "/BlockBlast/Resources/botcompleted/";
-	                SaveAndReadFromFile.instance.WritingToFile(l.ToString(), levelJson.ToString(), directionPathToSave);
+	                SaveAndReadFromFile.instance.WritingToFile(level.ToString(), levelJson.ToString(), directionPathToSave);
                 }
             }
 	    }
@@ -509,10 +508,9 @@ namespace BlockBlast
 
 	        for (int level = 0; level < 2000; level++)
 	        {
-	            int l = level;
 	            string directionPath = Application.dataPath + "/BlockBlast/Resources/botcompleted/";
 
-	            string res = SaveAndReadFromFile.ReadFile(l, directionPath);
+	            string res = SaveAndReadFromFile.ReadFile(level, directionPath);
 
 	            if (res == "null")
 	            {
@@ -540,10 +538,9 @@ namespace BlockBlast
 
 	            for (int level = 0; level < 500; level++)
 	            {
-	                int l = level;
 	                string directionPath = Application.dataPath + "/BlockBlast/Resources/readyforreview/aaa" + i + "/";
 
-	                string res = SaveAndReadFromFile.ReadFile(l, directionPath);
+	                string res = SaveAndReadFromFile.ReadFile(level, directionPath);
 
 	                if (res == "null")
 	                {

@@ -67,7 +67,7 @@ namespace BubbleShooter
         {
             ScoreText.text = amount.ToString();
             // Scaled by 1.15 so the bar reaches full at about 87% of MaxScore.
-            UpdateStarsBar((float)amount / (float)GameEvents.instance.MaxScore * 1.15f);
+            UpdateStarsBar((float)amount / GameEvents.instance.MaxScore * 1.15f);
 
 
         }
@@ -233,9 +233,7 @@ namespace BubbleShooter
             float speed = 60;
             while (true)
             {
-                RectTransform transf = SpinnigSwitch;
-
-                transf.localEulerAngles = transf.localEulerAngles + (new Vector3(0,0,speed) * Time.deltaTime);
+                SpinnigSwitch.localEulerAngles = SpinnigSwitch.localEulerAngles + new Vector3(0,0,speed) * Time.deltaTime;
                 yield return null;
             }
         }

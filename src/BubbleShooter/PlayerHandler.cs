@@ -192,8 +192,7 @@ namespace BubbleShooter
 			ball.transform.localScale = ball.transform.localScale * (GameGrid.instance.BallRadius / bounds) * WaitingBallSize;
 			ball.SetActive (true);
 			ball.GetComponent<CircleCollider2D> ().enabled = false;
-			Ball bll = ball.GetComponent<Ball> ();
-			bll.SetTypes (GetRandomColorForBall (), 0, true);
+			WaitingBall.SetTypes (GetRandomColorForBall (), 0, true);
 		}
 
 		public void CreateShootingBall ()

@@ -51,9 +51,9 @@ namespace BlockBlast.Builder
 	        var sizeX = 9;
 	        var sizeY = 9;
 
-	        WorldSize = CellsParent.GetComponent<RectTransform>().sizeDelta;
+	        WorldSize = CellsParent.sizeDelta;
 
-	        BallRadius = (WorldSize.x / sizeX);
+	        BallRadius = WorldSize.x / sizeX;
 
 	        prefab.GetComponent<RectTransform>().sizeDelta = new Vector2(BallRadius, BallRadius);
 
@@ -114,12 +114,12 @@ namespace BlockBlast.Builder
 	        {
                 JSONClass main = new JSONClass();
 
-                main["IsOn"] = (listObj[i].IsOn) ? "1" : "0";
+                main["IsOn"] = listObj[i].IsOn ? "1" : "0";
                 main["ObjectiveType"] = ((int)listObj[i].ObjectiveType).ToString();
                 main["mainType"] = ((int)listObj[i].mainType).ToString();
                 main["subType"] = ((int)listObj[i].subType).ToString();
-                main["TotalCount"] = (listObj[i].TotalCount).ToString();
-                main["TotalTypes"] = (listObj[i].TotalTypes).ToString();
+                main["TotalCount"] = listObj[i].TotalCount.ToString();
+                main["TotalTypes"] = listObj[i].TotalTypes.ToString();
                 a.Add(i.ToString(),main);
 	        }
 
@@ -328,7 +328,7 @@ namespace BlockBlast.Builder
 
 	        if (BCS) {
 	            // Rounds the bot's minimum moves down to an even number, e.g. 27 becomes 26.
-	            MovesInputField.text = (((int.Parse(levelJson["bd"]["minm"].Value) / 2) * 2)).ToString();
+	            MovesInputField.text = (int.Parse(levelJson["bd"]["minm"].Value) / 2 * 2).ToString();
 	            ScoreInputField.text = levelJson["bd"]["mins"].Value;
 	        }
 	    }
