@@ -46,7 +46,7 @@ public class CurveLerp : MonoBehaviour
 
         // Arc offset peaks halfway through the flight. Moving down bends up by 4, moving up bends
         // down by 2 to 4.5, and there is also a random depth bend.
-        Vector3 bendinggg = new Vector3(0, startPos.y > endPos.y ? 4f : -randomBend, randomBend);
+        Vector3 bending = new Vector3(0, startPos.y > endPos.y ? 4f : -randomBend, randomBend);
 
         float timeToTravel = 1f;
         float startTime = Time.time;
@@ -61,10 +61,10 @@ public class CurveLerp : MonoBehaviour
 
             Vector3 currentPos = Vector3.Lerp(startPosition, endPosition, normalize);
 
-            currentPos.x += bendinggg.x * Mathf.Sin(Mathf.Clamp01(normalize) * Mathf.PI);
+            currentPos.x += bending.x * Mathf.Sin(Mathf.Clamp01(normalize) * Mathf.PI);
 
-            currentPos.y += bendinggg.y * Mathf.Sin(Mathf.Clamp01(normalize) * Mathf.PI);
-            currentPos.z += bendinggg.z * Mathf.Sin(Mathf.Clamp01(normalize) * Mathf.PI);
+            currentPos.y += bending.y * Mathf.Sin(Mathf.Clamp01(normalize) * Mathf.PI);
+            currentPos.z += bending.z * Mathf.Sin(Mathf.Clamp01(normalize) * Mathf.PI);
 
             transform.position = currentPos;
 

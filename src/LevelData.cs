@@ -26,13 +26,13 @@ public class LevelData
         Json["s1"] = ScoreOne.ToString();
         Json["mmax"] = MovesMax.ToString();
         Json["mmin"] = MovesMin.ToString();
-        foreach (LevelBuilderGridCell gri in LevelBuilderGrid.instance.AllCells)
+        foreach (LevelBuilderGridCell cell in LevelBuilderGrid.instance.AllCells)
         {
-            if (gri != null)
+            if (cell != null)
             {
                 // Grid cells are stored as g[x][y] = "main-sub", e.g. main 3 and sub 1 gives
                 // "3-1"; null cells are skipped.
-                Json["g"][gri.IndexX.ToString()][gri.IndexY.ToString()] = gri.MainType + "-" + gri.SubType;
+                Json["g"][cell.IndexX.ToString()][cell.IndexY.ToString()] = cell.MainType + "-" + cell.SubType;
             }
         }
 
@@ -82,17 +82,17 @@ public class LevelData
         MovesMax = int.Parse(Json["mmax"].Value);
         MovesMin = int.Parse(Json["mmin"].Value);
 
-        foreach (LevelBuilderGridCell LevelBuilderGridItem in LevelBuilderGrid.instance.AllCells)
+        foreach (LevelBuilderGridCell cell in LevelBuilderGrid.instance.AllCells)
         {
-            if (LevelBuilderGridItem != null)
+            if (cell != null)
             {
                 // Expects every non-null cell to have a "main-sub" entry with two integers, as
                 // Save writes it.
-                int mainType = int.Parse(Json["g"][LevelBuilderGridItem.IndexX.ToString()][LevelBuilderGridItem.IndexY.ToString()].Value.Split('-')[0]);
-                int subType = int.Parse(Json["g"][LevelBuilderGridItem.IndexX.ToString()][LevelBuilderGridItem.IndexY.ToString()].Value.Split('-')[1]);
+                int mainType = int.Parse(Json["g"][cell.IndexX.ToString()][cell.IndexY.ToString()].Value.Split('-')[0]);
+                int subType = int.Parse(Json["g"][cell.IndexX.ToString()][cell.IndexY.ToString()].Value.Split('-')[1]);
 
-                LevelBuilderGridItem.SetMainType(mainType);
-                LevelBuilderGridItem.SetSubType(subType);
+                cell.SetMainType(mainType);
+                cell.SetSubType(subType);
             }
         }
     }

@@ -40,10 +40,10 @@ namespace BlockBlast
 
                 for (int y = 0; y < MaxBoardCells; y++)
                 {
-                    TileData TileData_ = GetTileData(x, y);
+                    TileData tileData = GetTileData(x, y);
 
                     Tile tile = Instantiate(TilePrefab).GetComponent<Tile>();
-                    tile.Create(TileData_);
+                    tile.Create(tileData);
                     BoardTiles[x].Add(tile);
                 }
             }
@@ -80,13 +80,13 @@ namespace BlockBlast
                     // keys give spacing 4, start index 4 - 1 - 2 = 1, and columns 1 and 5 are
                     // used. With more keys than columns the spacing is 0, the start index is -1,
                     // and nothing is placed.
-                    int yMiddle = tilesIndiceAutoObjectives.Count / childObjectivesKeys.Count;
+                    int spacing = tilesIndiceAutoObjectives.Count / childObjectivesKeys.Count;
                     int objectivesSet = 0;
-                    int firstObjIndex = yMiddle - 1 - (int)(yMiddle * .5f);
+                    int firstObjIndex = spacing - 1 - (int)(spacing * .5f);
 
                     if (tilesIndiceAutoObjectives.Count > firstObjIndex && firstObjIndex >= 0)
                     {
-                        for (int i = firstObjIndex; i < tilesIndiceAutoObjectives.Count; i+=yMiddle)
+                        for (int i = firstObjIndex; i < tilesIndiceAutoObjectives.Count; i+=spacing)
                         {
                             // Each placed tile takes the next key's type.
                             var objectiveChild = childObjectivesKeys[objectivesSet];

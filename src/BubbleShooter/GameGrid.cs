@@ -205,12 +205,12 @@ namespace BubbleShooter
         Vector3 GetBallFirstPosition(float x, float y)
         {
             // Even rows are offset half a ball right; the grid is centred on world x = 0.
-            float sizeX = ((y % 2 == 0) ? BallRadius * 0.5f : 0) + BallRadius * x - WorldSize.x * 0.5f;
+            float posX = ((y % 2 == 0) ? BallRadius * 0.5f : 0) + BallRadius * x - WorldSize.x * 0.5f;
             // Row 0 starts five ball spacings above the shooting ball.
-            float sizeY = PlayerHandler.instance.ShootingBallPos.position.y + GetDistanceShootingBall() +
+            float posY = PlayerHandler.instance.ShootingBallPos.position.y + GetDistanceShootingBall() +
                 BallRadius * 0.85f * y;
 
-            return new Vector3(sizeX, sizeY, 0);
+            return new Vector3(posX, posY, 0);
         }
         float GetDistanceShootingBall()
         {

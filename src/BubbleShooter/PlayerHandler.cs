@@ -137,7 +137,7 @@ namespace BubbleShooter
 			IsSwitchingBall = true;
 			Vector3 waitingScale = WaitingBall.transform.localScale;
 			Vector3 shootingScale = ShootingBall.transform.localScale;
-			float _BendingAmount = Vector3.Distance (WaitingBallPos.position, ShootingBallPos.position) * .3f;
+			float bendingAmount = Vector3.Distance (WaitingBallPos.position, ShootingBallPos.position) * .3f;
 
 
 			float duration = .2f;
@@ -146,8 +146,8 @@ namespace BubbleShooter
 			while (normalizeTime < 1 && GameHandler.ShowVisual ())
 			{
 				normalizeTime = (Time.time - startTime) / duration;
-				Vector3 bendingUp = Vector3.up * _BendingAmount;
-				Vector3 bendingDown = Vector3.down * _BendingAmount;
+				Vector3 bendingUp = Vector3.up * bendingAmount;
+				Vector3 bendingDown = Vector3.down * bendingAmount;
 				Vector3 toWaiting = Vector3.Lerp (ShootingBallPos.position, WaitingBallPos.position, normalizeTime);
 				Vector3 toShooting = Vector3.Lerp (WaitingBallPos.position, ShootingBallPos.position, normalizeTime);
 
@@ -247,25 +247,25 @@ namespace BubbleShooter
 		/// </summary>
 		int GetRandomColorForBall ()
 		{
-			List<int> _allTypes = new List<int> ();
+			List<int> allTypes = new List<int> ();
 			foreach (int key in GameGrid.instance.ColorsCount.Keys)
 			{
 				if (GameGrid.instance.ColorsCount [key] > 0)
 				{
-					_allTypes.Add (key);
+					allTypes.Add (key);
 				}
 			}
 			int type = LastBallTypes [1];
-			if (_allTypes.Count > 0)
+			if (allTypes.Count > 0)
 			{
-				type = _allTypes [Random.Range (0, _allTypes.Count)];
+				type = allTypes [Random.Range (0, allTypes.Count)];
 			}
 
 			// Rerolls only when the candidate matches both previous picks. A colour can therefore
 			// appear at most twice in a row while more than one colour remains.
-			while (type == LastBallTypes [0] && (type == LastBallTypes [1] && _allTypes.Count > 1))
+			while (type == LastBallTypes [0] && (type == LastBallTypes [1] && allTypes.Count > 1))
 			{
-				type = _allTypes [Random.Range (0, _allTypes.Count)];
+				type = allTypes [Random.Range (0, allTypes.Count)];
 			}
 			LastBallTypes [0] = LastBallTypes [1];
 			LastBallTypes [1] = type;

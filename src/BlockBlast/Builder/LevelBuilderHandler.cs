@@ -35,7 +35,7 @@ namespace BlockBlast.Builder
 	    public int BotLevelStart = 0;
 	    public int BotLevelCount;
 
-        private float BallRadius;
+        private float CellSize;
 
 
         private Vector3 WorldSize;
@@ -53,9 +53,9 @@ namespace BlockBlast.Builder
 
 	        WorldSize = CellsParent.sizeDelta;
 
-	        BallRadius = WorldSize.x / sizeX;
+	        CellSize = WorldSize.x / sizeX;
 
-	        prefab.GetComponent<RectTransform>().sizeDelta = new Vector2(BallRadius, BallRadius);
+	        prefab.GetComponent<RectTransform>().sizeDelta = new Vector2(CellSize, CellSize);
 
 	        CreateGrid(sizeX, sizeY);
 	    }
@@ -92,8 +92,8 @@ namespace BlockBlast.Builder
         /// </summary>
         private Vector3 GetBrickFirstPosition(float x, float y) {
         
-        float xx = BallRadius * x - WorldSize.x * 0.5f + BallRadius * 0.5f;
-        float yy = BallRadius * y - WorldSize.y * 0.5f + BallRadius * 0.5f;
+        float xx = CellSize * x - WorldSize.x * 0.5f + CellSize * 0.5f;
+        float yy = CellSize * y - WorldSize.y * 0.5f + CellSize * 0.5f;
 
             return new Vector3(xx,yy,0);
         }
@@ -106,7 +106,7 @@ namespace BlockBlast.Builder
 
 	    public static JSONClass ConvertObjectivesToJson()
 	    {
-	        JSONClass a = new JSONClass();
+	        JSONClass objectives = new JSONClass();
 
 	        var listObj = LevelBuilderObjectives.instance.ObjectivesDataList;
 
@@ -120,10 +120,10 @@ namespace BlockBlast.Builder
                 main["subType"] = ((int)listObj[i].subType).ToString();
                 main["TotalCount"] = listObj[i].TotalCount.ToString();
                 main["TotalTypes"] = listObj[i].TotalTypes.ToString();
-                a.Add(i.ToString(),main);
+                objectives.Add(i.ToString(),main);
 	        }
 
-            return a;
+            return objectives;
         }
 
 	    public static List<ObjectiveData> ConvertJsonToObjectives(JSONClass json)
@@ -132,17 +132,17 @@ namespace BlockBlast.Builder
 	    }
 
         public static JSONClass ConvertBoardToTileDataJson() {
-            JSONClass a = new JSONClass();
+            JSONClass board = new JSONClass();
 
             for (int i = 0; i < instance.AllCells.Count; i++) {
                 JSONClass main = new JSONClass();
                 main["X"] = instance.AllCells[i].IndexX.ToString();
                 main["Y"] = instance.AllCells[i].IndexY.ToString();
                 main["M"] = instance.AllCells[i].MainType.ToString();
-                a.Add(i.ToString(), main);
+                board.Add(i.ToString(), main);
             }
 
-            return a;
+            return board;
         }
 
         /// <summary>
@@ -167,10 +167,10 @@ namespace BlockBlast.Builder
 
         private JSONClass rulesFromUi()
         {
-            JSONClass retu = new JSONClass();
-            retu["score"] = ScoreInputField.text;
-            retu["colors"] = ColorsInputField.text;
-            retu["moves"] = MovesInputField.text;
+            JSONClass rules = new JSONClass();
+            rules["score"] = ScoreInputField.text;
+            rules["colors"] = ColorsInputField.text;
+            rules["moves"] = MovesInputField.text;
 
 	        // Logs the level number when the score matches the previous save, to flag levels saved
 	        // with an unchanged score.
@@ -181,7 +181,7 @@ namespace BlockBlast.Builder
 
 	        lastScore = ScoreInputField.text;
 
-            return retu;
+            return rules;
         }
 
         private void rulesUiFromJson(JSONClass json)

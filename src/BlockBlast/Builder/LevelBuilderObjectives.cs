@@ -35,71 +35,71 @@ namespace BlockBlast.Builder
         {
             var bringDownTypesCount = int.Parse(BringDownTypesInput.text);
             var bringDownCount = int.Parse(BringDownTypesCount.text);
-            ObjectiveData objectiveToSearch = null;
+            ObjectiveData bringDownObjective = null;
             for (int i = 0; i < ObjectivesDataList.Count; i++)
             {
                 if (ObjectivesDataList[i].ObjectiveType == GameHandler.LevelObjective.BringDown)
                 {
-                    objectiveToSearch = ObjectivesDataList[i];
+                    bringDownObjective = ObjectivesDataList[i];
                     break;
                 }
             }
 
-            if (objectiveToSearch == null)
+            if (bringDownObjective == null)
             {
-                objectiveToSearch = new ObjectiveData();
-                ObjectivesDataList.Add(objectiveToSearch);
+                bringDownObjective = new ObjectiveData();
+                ObjectivesDataList.Add(bringDownObjective);
             }
 
-            objectiveToSearch.ObjectiveType = GameHandler.LevelObjective.BringDown;
-            objectiveToSearch.TotalTypes = bringDownTypesCount;
-            objectiveToSearch.TotalCount = bringDownCount;
+            bringDownObjective.ObjectiveType = GameHandler.LevelObjective.BringDown;
+            bringDownObjective.TotalTypes = bringDownTypesCount;
+            bringDownObjective.TotalCount = bringDownCount;
             // An objective is active only when both the type count and the total are positive.
-            objectiveToSearch.IsOn = bringDownTypesCount > 0 && bringDownCount > 0;
+            bringDownObjective.IsOn = bringDownTypesCount > 0 && bringDownCount > 0;
 
             var collectColorTypesCount = int.Parse(CollectColorTypesInput.text);
             var collectColorCount = int.Parse(CollectColorTypesCount.text);
-            ObjectiveData objectiveToSearch1 = null;
+            ObjectiveData collectColorObjective = null;
             for (int i = 0; i < ObjectivesDataList.Count; i++)
             {
                 if (ObjectivesDataList[i].ObjectiveType == GameHandler.LevelObjective.CollectColor)
                 {
-                    objectiveToSearch1 = ObjectivesDataList[i];
+                    collectColorObjective = ObjectivesDataList[i];
                     break;
                 }
             }
 
-            if (objectiveToSearch1 == null)
+            if (collectColorObjective == null)
             {
-                objectiveToSearch1 = new ObjectiveData();
-                ObjectivesDataList.Add(objectiveToSearch1);
+                collectColorObjective = new ObjectiveData();
+                ObjectivesDataList.Add(collectColorObjective);
             }
 
-            objectiveToSearch1.ObjectiveType = GameHandler.LevelObjective.CollectColor;
-            objectiveToSearch1.TotalTypes = collectColorTypesCount;
-            objectiveToSearch1.TotalCount = collectColorCount;
-            objectiveToSearch1.IsOn = collectColorTypesCount > 0 && collectColorCount > 0;
+            collectColorObjective.ObjectiveType = GameHandler.LevelObjective.CollectColor;
+            collectColorObjective.TotalTypes = collectColorTypesCount;
+            collectColorObjective.TotalCount = collectColorCount;
+            collectColorObjective.IsOn = collectColorTypesCount > 0 && collectColorCount > 0;
 
-            ObjectiveData objectiveToSearch2 = null;
+            ObjectiveData collectIceObjective = null;
             for (int i = 0; i < ObjectivesDataList.Count; i++)
             {
                 if (ObjectivesDataList[i].ObjectiveType == GameHandler.LevelObjective.CollectIce)
                 {
-                    objectiveToSearch2 = ObjectivesDataList[i];
+                    collectIceObjective = ObjectivesDataList[i];
                     break;
                 }
             }
 
-            if (objectiveToSearch2 == null)
+            if (collectIceObjective == null)
             {
-                objectiveToSearch2 = new ObjectiveData();
-                ObjectivesDataList.Add(objectiveToSearch2);
+                collectIceObjective = new ObjectiveData();
+                ObjectivesDataList.Add(collectIceObjective);
             }
 
-            objectiveToSearch2.ObjectiveType = GameHandler.LevelObjective.CollectIce;
-            objectiveToSearch2.IsOn = DestroyIceToggle.isOn;
-            objectiveToSearch2.TotalCount = 0;
-            if (objectiveToSearch2.IsOn)
+            collectIceObjective.ObjectiveType = GameHandler.LevelObjective.CollectIce;
+            collectIceObjective.IsOn = DestroyIceToggle.isOn;
+            collectIceObjective.TotalCount = 0;
+            if (collectIceObjective.IsOn)
             {
                 // The ice total is taken from the board, counting cells with MainType 8, not typed
                 // in.
@@ -111,60 +111,60 @@ namespace BlockBlast.Builder
                         countIceBlocks++;
                     }
                 }
-                objectiveToSearch2.TotalCount = countIceBlocks;
+                collectIceObjective.TotalCount = countIceBlocks;
             }
 
             // Ice turned on with no ice cells on the board is saved as off.
-            objectiveToSearch2.IsOn = objectiveToSearch2.IsOn ? objectiveToSearch2.TotalCount > 0 : false;
+            collectIceObjective.IsOn = collectIceObjective.IsOn ? collectIceObjective.TotalCount > 0 : false;
 
             var collectBoxCount = int.Parse(DestroyBoxInput.text);
-            ObjectiveData objectiveToSearch3 = null;
+            ObjectiveData collectBoxObjective = null;
             for (int i = 0; i < ObjectivesDataList.Count; i++)
             {
                 if (ObjectivesDataList[i].ObjectiveType == GameHandler.LevelObjective.CollectBox)
                 {
-                    objectiveToSearch3 = ObjectivesDataList[i];
+                    collectBoxObjective = ObjectivesDataList[i];
                     break;
                 }
             }
 
-            if (objectiveToSearch3 == null)
+            if (collectBoxObjective == null)
             {
-                objectiveToSearch3 = new ObjectiveData();
-                ObjectivesDataList.Add(objectiveToSearch3);
+                collectBoxObjective = new ObjectiveData();
+                ObjectivesDataList.Add(collectBoxObjective);
             }
 
-            objectiveToSearch3.ObjectiveType = GameHandler.LevelObjective.CollectBox;
-            objectiveToSearch3.TotalCount = collectBoxCount;
-            objectiveToSearch3.IsOn = collectBoxCount > 0;
+            collectBoxObjective.ObjectiveType = GameHandler.LevelObjective.CollectBox;
+            collectBoxObjective.TotalCount = collectBoxCount;
+            collectBoxObjective.IsOn = collectBoxCount > 0;
 
-            ObjectiveData objectiveToSearch4 = null;
+            ObjectiveData collectJellyObjective = null;
             for (int i = 0; i < ObjectivesDataList.Count; i++)
             {
                 if (ObjectivesDataList[i].ObjectiveType == GameHandler.LevelObjective.CollectJelly)
                 {
-                    objectiveToSearch4 = ObjectivesDataList[i];
+                    collectJellyObjective = ObjectivesDataList[i];
                     break;
                 }
             }
 
-            if (objectiveToSearch4 == null)
+            if (collectJellyObjective == null)
             {
-                objectiveToSearch4 = new ObjectiveData();
-                ObjectivesDataList.Add(objectiveToSearch4);
+                collectJellyObjective = new ObjectiveData();
+                ObjectivesDataList.Add(collectJellyObjective);
             }
 
-            objectiveToSearch4.ObjectiveType = GameHandler.LevelObjective.CollectJelly;
+            collectJellyObjective.ObjectiveType = GameHandler.LevelObjective.CollectJelly;
             // Jelly has no UI field; it counts MainType 9 cells and is on whenever any exist.
-            objectiveToSearch4.TotalCount = 0;
+            collectJellyObjective.TotalCount = 0;
             for (int i = 0; i < LevelBuilderHandler.instance.AllCells.Count; i++)
             {
                 if (LevelBuilderHandler.instance.AllCells[i].MainType == 9)
                 {
-                    objectiveToSearch4.TotalCount++;
+                    collectJellyObjective.TotalCount++;
                 }
             }
-            objectiveToSearch4.IsOn = objectiveToSearch4.TotalCount > 0;
+            collectJellyObjective.IsOn = collectJellyObjective.TotalCount > 0;
         }
 
         /// <summary>
