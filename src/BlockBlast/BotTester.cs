@@ -16,8 +16,7 @@ namespace BlockBlast
 	public class BotTester : MonoBehaviour
 	{
 	    /// <summary>
-	    /// Must stay 10 while OnFinishPlayLevelWithRetry divides totals by the literal 10f, or the
-	    /// averages go wrong.
+	    /// Plays of each level; OnFinishPlayLevelWithRetry averages the totals over them.
 	    /// </summary>
 	    private const int RetryTimes = 10;
 		public static BotTester instance;
@@ -349,13 +348,13 @@ namespace BlockBlast
         }
 
         /// <summary>
-        /// Integer totals become floats before averaging, e.g. total moves 253 / 10f = 25.3, cast
-        /// to 25.
+        /// Integer totals become floats before averaging, e.g. total moves 253 over 10 plays = 25.3,
+        /// cast to 25.
         /// </summary>
         private void OnFinishPlayLevelWithRetry()
 	    {
-            int averageMoves = (int)(TotalMoves / 10f);
-            int averageScore = (int)(TotalScore / 10f);
+            int averageMoves = (int)(TotalMoves / (float)RetryTimes);
+            int averageScore = (int)(TotalScore / (float)RetryTimes);
 
             Debug.Log("level "+CurrentLevel+" min " + MinMoves + " max " + MaxMoves + " avrg " + averageMoves + " - " + "min " + MinScore + " max " + MaxScore + " avrg " + averageScore);
 
@@ -445,9 +444,9 @@ namespace BlockBlast
 	    /// </summary>
 	    public void RandomMissles()
 	    {
-	        for (int i = 0; i < 9; i++)
+	        for (int i = 0; i < Board.MaxBoardCells; i++)
 	        {
-	            for (int j = 0; j < 9; j++)
+	            for (int j = 0; j < Board.MaxBoardCells; j++)
 	            {
 	                Tile tile = Board.instance.BoardTiles[i][j];
 	                if (tile.GetMainObject() != null && tile.GetMainObject().MainType == PlayObject.PlayObjectType.Normal)

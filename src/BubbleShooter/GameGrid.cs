@@ -92,7 +92,7 @@ namespace BubbleShooter
                     {
                         ballType = Random.Range(StartIndex, EndIndex);
                         // Without level data only rows 145 to 149, the top five, get random balls.
-                        if (y < 45 + 100)
+                        if (y < 45 + ExtraYRows)
                         {
                             ballType = 0;
                         }

@@ -58,10 +58,10 @@ namespace BlockBlast.Builder
         }
 
         /// <summary>
-        /// Empty cells (MainType 0) always keep SubType 0.
+        /// Empty cells (MainType None) always keep SubType 0.
         /// </summary>
         public void SetSubType(int type) {
-            if (MainType == 0) {
+            if (MainType == (int)PlayObject.PlayObjectType.None) {
                 SubType = 0;
             }
             else {
@@ -78,44 +78,44 @@ namespace BlockBlast.Builder
 		    // Reset first so the sprite-only types below draw untinted.
 		    main.color = Color.white;
 
-            if (MainType == 0) {
+            if (MainType == (int)PlayObject.PlayObjectType.None) {
                 main.color = new Color(0.5f, 0.5f, 0.5f,0.2f);
                 main.sprite = ReferanceHandler.instance.EditorEmpty;
             }
 
-            if (MainType == 1) {
+            if (MainType == (int)PlayObject.PlayObjectType.Normal) {
                 main.color = new Color(0.8f, 0.8f, 0.8f, 1f);
                 main.sprite = ReferanceHandler.instance.EditorEmpty;
             }
 
-            if (MainType == 7) {
+            if (MainType == (int)PlayObject.PlayObjectType.Box) {
                 main.sprite = ReferanceHandler.instance.Box;
             }
 
-            if (MainType == 8)
+            if (MainType == (int)PlayObject.PlayObjectType.IceBlock)
             {
                 main.sprite = ReferanceHandler.instance.IceBlock;
             }
 
-            if (MainType == 9) {
+            if (MainType == (int)PlayObject.PlayObjectType.Jelly) {
                 main.sprite = ReferanceHandler.instance.JellyFrame;
             }
 
-            if (MainType == 10) {
+            if (MainType == (int)PlayObject.PlayObjectType.Ice) {
                 main.sprite = ReferanceHandler.instance.Ice;
             }
 
-            if (MainType == 11)
+            if (MainType == (int)PlayObject.PlayObjectType.Lock)
             {
                 main.sprite = ReferanceHandler.instance.Lock;
             }
 
-            if (MainType == 12)
+            if (MainType == (int)PlayObject.PlayObjectType.Cloud)
             {
                 main.sprite = ReferanceHandler.instance.Cloud;
             }
 
-            if (MainType == 13)
+            if (MainType == (int)PlayObject.PlayObjectType.MissionKey)
             {
                 main.sprite = ReferanceHandler.instance.MissionKey[0];
             }

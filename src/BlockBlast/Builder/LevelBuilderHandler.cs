@@ -48,8 +48,8 @@ namespace BlockBlast.Builder
         /// </summary>
         public void Create()
 	    {
-	        var sizeX = 9;
-	        var sizeY = 9;
+	        var sizeX = Board.MaxBoardCells;
+	        var sizeY = Board.MaxBoardCells;
 
 	        WorldSize = CellsParent.sizeDelta;
 

@@ -101,12 +101,12 @@ namespace BlockBlast.Builder
             collectIceObjective.TotalCount = 0;
             if (collectIceObjective.IsOn)
             {
-                // The ice total is taken from the board, counting cells with MainType 8, not typed
+                // The ice total is taken from the board, counting IceBlock cells, not typed
                 // in.
                 int countIceBlocks = 0;
                 for (int i = 0; i < LevelBuilderHandler.instance.AllCells.Count; i++)
                 {
-                    if (LevelBuilderHandler.instance.AllCells[i].MainType == 8)
+                    if (LevelBuilderHandler.instance.AllCells[i].MainType == (int)PlayObject.PlayObjectType.IceBlock)
                     {
                         countIceBlocks++;
                     }
@@ -155,11 +155,11 @@ namespace BlockBlast.Builder
             }
 
             collectJellyObjective.ObjectiveType = GameHandler.LevelObjective.CollectJelly;
-            // Jelly has no UI field; it counts MainType 9 cells and is on whenever any exist.
+            // Jelly has no UI field; it counts Jelly cells and is on whenever any exist.
             collectJellyObjective.TotalCount = 0;
             for (int i = 0; i < LevelBuilderHandler.instance.AllCells.Count; i++)
             {
-                if (LevelBuilderHandler.instance.AllCells[i].MainType == 9)
+                if (LevelBuilderHandler.instance.AllCells[i].MainType == (int)PlayObject.PlayObjectType.Jelly)
                 {
                     collectJellyObjective.TotalCount++;
                 }
